@@ -8,10 +8,8 @@ using SimpleJSON;
 using UnityEngine.Purchasing;
 using LormeTix;
 using UnityEngine.SceneManagement;
-using	LormeTix.SimpleWeather;
 using System;
 using UnityEngine.Events;
-using UnityEngine.Networking;
 
 namespace LormeTix.Bridge{
     public class BridgeController : MonoBehaviour

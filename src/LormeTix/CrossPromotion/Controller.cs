@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using SimpleJSON;
-using UnityEngine.Networking;
 using System;
 
 public class UnityStringEvent : UnityEvent<string>

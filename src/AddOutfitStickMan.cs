@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class AddOutfitStickMan : MonoBehaviour
+{
+    public void SetSkinStickManUI(Color skin)
+    {
+    }
+}

@@ -1,0 +1,6 @@
+[System.Serializable]
+public class BlackList
+{
+    public int startLv;
+    public int endLv;
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class BowUIAnim : MonoBehaviour
+{
+    public void OnStartMove()
+    {
+    }
+}

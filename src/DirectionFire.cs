@@ -1,0 +1,5 @@
+public enum DirectionFire
+{
+    Left,
+    Right
+}

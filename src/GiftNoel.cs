@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class GiftNoel : MonoBehaviour
+{
+    public void OnStart()
+    {
+    }
+}

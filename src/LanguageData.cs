@@ -1,0 +1,5 @@
+[System.Serializable]
+public class LanguageData
+{
+    public ContentLanguage contentLanguages;
+}

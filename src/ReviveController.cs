@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class ReviveController : MonoBehaviour
+{
+    public void OnStart()
+    {
+    }
+}

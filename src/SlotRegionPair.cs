@@ -1,0 +1,6 @@
+[System.Serializable]
+public class SlotRegionPair
+{
+    public string slot;
+    public string region;
+}

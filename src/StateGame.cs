@@ -1,0 +1,6 @@
+public enum StateGame
+{
+    StartGame,
+    RunningGame,
+    EndGame
+}

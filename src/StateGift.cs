@@ -1,0 +1,5 @@
+public enum StateGift
+{
+    Idle,
+    Open
+}

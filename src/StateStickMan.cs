@@ -1,0 +1,5 @@
+public enum StateStickMan
+{
+    Idle,
+    Shooting
+}

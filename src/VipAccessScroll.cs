@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class VipAccessScroll : MonoBehaviour
+{
+    public void ResetAutoScroll()
+    {
+    }
+}
