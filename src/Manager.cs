@@ -11,7 +11,7 @@ using System.Collections;
 public class Manager : MonoBehaviour {
     public static Manager instance;
     public bool isEndGame, isRevive;
-    public float startExpEnough;
+    public float startExpEnough, expEnough;
     public float startHp;
     public BlackList[] blackList;
     public Boss[] bosses;
@@ -623,7 +623,7 @@ public class Manager : MonoBehaviour {
         // The goal is startExpEnough * 1.05^(level-1), clamped to at most 15 and rounded. From
         // level 30 it adds 1 + (level-30)/10 using integer division. For example, level 45 gives
         // 15 + 2 = 17.
-        float expEnough = Mathf.Clamp(startExpEnough * Mathf.Pow(1.05f, GameController.instance.level -1), startExpEnough, 15);
+        expEnough = Mathf.Clamp(startExpEnough * Mathf.Pow(1.05f, GameController.instance.level -1), startExpEnough, 15);
         expEnough = Mathf.RoundToInt(expEnough);
         if(GameController.instance.level >= 30) {
             expEnough += 1 + (GameController.instance.level - 30) / 10;

@@ -23,6 +23,9 @@ public class StickMan : MonoBehaviour
     public GameObject helmet, armToBowParent;
     public AudioSource audioSource;
     public Vector2 minXAndMinY, maxXAndMaxY;
+    // A pooled bar: its child 0 is the fill Image.
+    public GameObject healthBarPrefab;
+    private Coroutine coShield;
 
     public void Start()
     {
@@ -37,8 +40,27 @@ public class StickMan : MonoBehaviour
         yield break;
     }
 
+    /// <summary>
+    /// Lowers hp (unless shielded) and marks death at 0; the subclass's CaculateBonus does the rest.
+    /// </summary>
     public virtual void GetHit(float damage, string bodyPart, ParticleSystem effectBody, ParticleSystem effectHead)
     {
+        if (isShield)
+        {
+            SoundAndAudioManager.instance.SetAudioHuman(audioSource, SoundAndAudioManager.instance.attackShield);
+            return;
+        }
+        if (bodyPart.Equals("Head"))
+        {
+            effectHead.Play();
+            SoundAndAudioManager.instance.SetAudioHuman(audioSource, SoundAndAudioManager.instance.headshot);
+        }
+        else
+        {
+            effectBody.Play();
+            SoundAndAudioManager.instance.SetAudioHuman(audioSource, SoundAndAudioManager.instance.trungnguoi);
+        }
+        TakeDamage(damage);
     }
 
     public virtual void CaculateBonus(string bodyPart)
@@ -47,25 +69,109 @@ public class StickMan : MonoBehaviour
 
     public virtual void GetBomb(float damage)
     {
+        TakeDamage(damage);
+    }
+
+    void TakeDamage(float damage)
+    {
+        curHp = Mathf.Max(curHp - damage, 0);
+        isDie = curHp <= 0;
+        SetHealthBar(true);
     }
 
     public void GetShieldItem(float time, bool isFree)
     {
+        if (!isFree && !UseItem(ref GameController.instance.shield, "Shield", "UseNShield"))
+        {
+            return;
+        }
+        if (coShield != null)
+        {
+            StopCoroutine(coShield);
+        }
+        coShield = StartCoroutine(Shield(time));
+    }
+
+    IEnumerator Shield(float time)
+    {
+        isShield = true;
+        effectShield.SetActive(true);
+        SoundAndAudioManager.instance.SetAudioHuman(audioSource, SoundAndAudioManager.instance.useShield);
+        yield return new WaitForSeconds(time);
+        isShield = false;
+        effectShield.SetActive(false);
     }
 
     public void GetHealItem(bool isFree)
     {
+        if (!isFree && !UseItem(ref GameController.instance.heal, "Heal", "UseNHeal"))
+        {
+            return;
+        }
+        curHp = hp;
+        SetHealthBar(true);
+        SoundAndAudioManager.instance.SetAudioHuman(audioSource, SoundAndAudioManager.instance.heal);
     }
 
+    // Takes one item, or 100 gold when none is left; counts the use for the daily missions.
+    bool UseItem(ref int count, string key, string missionKey)
+    {
+        if (count > 0)
+        {
+            count -= 1;
+            PlayerPrefs.SetInt(key, count);
+        }
+        else if (GameController.instance.gold >= 100)
+        {
+            UIManager.instance.RunEffectGold(-100, false);
+        }
+        else
+        {
+            return false;
+        }
+        PlayerPrefs.SetInt(missionKey, PlayerPrefs.GetInt(missionKey) + 1);
+        UIManager.instance.SetHealTxtModeCampain();
+        UIManager.instance.SetShieldTxtModeCampain();
+        return true;
+    }
+
+    // Runs after Manager has set the final hp, so the stick man starts at full health.
     public void SpawnHealthBar()
     {
+        curHp = hp;
+        healthBar = healthBarPrefab.Spawn(transform, healthBarPrefab.transform.localPosition).transform.GetChild(0).GetComponent<Image>();
+        SetHealthBar(false);
     }
 
     public void SetHealthBar(bool isAnim)
     {
+        if (animHeathBar != null)
+        {
+            StopCoroutine(animHeathBar);
+        }
+        if (isAnim)
+        {
+            animHeathBar = StartCoroutine(AnimHealthBar());
+        }
+        else
+        {
+            healthBar.fillAmount = curHp / hp;
+        }
+    }
+
+    IEnumerator AnimHealthBar()
+    {
+        float target = curHp / hp;
+        while (healthBar.fillAmount != target)
+        {
+            float step = 2f * Time.deltaTime;
+            healthBar.fillAmount = Mathf.Abs(target - healthBar.fillAmount) <= step ? target : healthBar.fillAmount + Mathf.Sign(target - healthBar.fillAmount) * step;
+            yield return null;
+        }
     }
 
     public void SpawnCoinEffect(int coins)
     {
+        UIManager.instance.RunEffectGold(coins, true);
     }
 }

@@ -115,6 +115,11 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
     }
 
+    public class SpriteRenderer : Renderer
+    {
+        public Color color { get; set; } = Color.white;
+    }
+
     public class LineRenderer : Renderer
     {
         Vector3[] positions = new Vector3[2];
