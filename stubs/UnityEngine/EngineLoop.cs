@@ -131,7 +131,7 @@ namespace UnityEngine
             Input.SetTouches();
         }
 
-        internal static void Report(Exception e)
+        public static void Report(Exception e)
         {
             while (e is TargetInvocationException && e.InnerException != null)
             {

@@ -94,20 +94,28 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object
         {
+            Object[] found = FindObjectsOfType(typeof(T), false);
+            return found.Length > 0 ? (T)found[0] : null;
+        }
+
+        // Scene objects only, in the order they were made; assets (prefabs) are never found.
+        public static Object[] FindObjectsOfType(Type type, bool includeInactive)
+        {
+            var list = new List<Object>();
             foreach (GameObject go in EngineLoop.Objects())
             {
-                if (go.IsRunning)
+                if (!go.destroyed && go.InScene && (includeInactive || go.activeInHierarchy))
                 {
                     foreach (Component c in go.components)
                     {
-                        if (c is T t && !c.destroyed)
+                        if (type.IsInstanceOfType(c) && !c.destroyed)
                         {
-                            return t;
+                            list.Add(c);
                         }
                     }
                 }
             }
-            return null;
+            return list.ToArray();
         }
     }
 

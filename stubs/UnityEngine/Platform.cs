@@ -201,6 +201,8 @@ namespace UnityEngine
 
     public class AsyncOperation : YieldInstruction
     {
+        internal float started;
+
         public bool allowSceneActivation { get; set; } = true;
         public bool isDone { get; internal set; }
         public float progress { get; internal set; }

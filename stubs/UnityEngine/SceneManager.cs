@@ -22,17 +22,17 @@ namespace UnityEngine.SceneManagement
 
         public static AsyncOperation LoadSceneAsync(int index)
         {
-            var operation = new AsyncOperation();
+            var operation = new AsyncOperation { started = Time.time };
             pending.Add(new KeyValuePair<int, AsyncOperation>(index, operation));
             return operation;
         }
 
-        // Loading itself is instant: progress stops at 0.9 until activation is allowed.
+        // Loading takes half a second; progress then stops at 0.9 until activation is allowed.
         internal static void Process()
         {
             foreach (var entry in pending.ToArray())
             {
-                if (entry.Value.allowSceneActivation)
+                if (entry.Value.progress >= 0.9f && entry.Value.allowSceneActivation)
                 {
                     pending.Remove(entry);
                     LoadScene(entry.Key);
@@ -41,7 +41,7 @@ namespace UnityEngine.SceneManagement
                 }
                 else
                 {
-                    entry.Value.progress = 0.9f;
+                    entry.Value.progress = Mathf.Min(0.9f, (Time.time - entry.Value.started) / 0.5f * 0.9f);
                 }
             }
         }
