@@ -4,7 +4,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The prefabs (assets outside the scene that Instantiate copies into it): the archers, the bows
-/// and outfits from data/, the falling gift and the black-list row. Blank objects stand for art.
+/// and outfits from data/, their arrow, the health bar, the falling gift and the black-list row.
+/// Blank objects stand for art.
 /// </summary>
 public static class Prefabs
 {
@@ -19,6 +20,7 @@ public static class Prefabs
     {
         JsonElement[] data = Data.Read("bows.json");
         var bows = new GameObject[data.Length];
+        GameObject arrow = Arrow();
         for (int i = 0; i < data.Length; i++)
         {
             bows[i] = Asset("Bow " + i);
@@ -27,8 +29,36 @@ public static class Prefabs
             bow.BowShaft = Scenes.Node("BowShaft", bows[i].transform);
             bow.bowUI = Asset("bowUI " + i);
             bow.arrowUI = Asset("arrowUI " + i);
+            bow.arrowPrefab = arrow;
+            bow.forceDrag = 6f;
+            bow.maxForce = 30f;
+            bow.hintFire = Scenes.Node("HintFire", bows[i].transform, false).transform;
+            for (int j = 0; j < 8; j++)
+            {
+                Scenes.Node("Dot" + j, bow.hintFire);
+            }
         }
         return bows;
+    }
+
+    // Flies under gravity 20 (world units/s²) and is removed 5 s after the shot.
+    static GameObject Arrow()
+    {
+        GameObject go = Asset("Arrow");
+        Arrow arrow = go.AddComponent<Arrow>();
+        arrow.gravity = 20f;
+        arrow.lifeTime = 5f;
+        go.AddComponent<Collider2D>().isTrigger = true;
+        return go;
+    }
+
+    // The pooled bar over an archer's head: child 0 is the fill.
+    static GameObject HealthBar()
+    {
+        GameObject bar = Asset("HealthBar");
+        bar.transform.localPosition = new Vector3(0f, 2.5f, 0f);
+        Scenes.Node<Image>("Fill", bar.transform);
+        return bar;
     }
 
     public static OutfitOfPlayer[] Outfits()
@@ -42,6 +72,7 @@ public static class Prefabs
             Data.Apply(controller, data[i]);
             controller.nameOutfit = data[i].GetProperty("name").GetString();
             controller.outfitUI = Asset("outfitUI " + i);
+            Scenes.Node<Rigidbody2D>("Helmet", outfit.transform).transform.localPosition = new Vector3(0f, 1.9f, 0f);
             outfits[i] = new OutfitOfPlayer { outfit = outfit };
         }
         return outfits;
@@ -54,8 +85,10 @@ public static class Prefabs
         GameObject root = Asset(name);
         root.transform.position = position;
         T man = root.AddComponent<T>();
-        root.AddComponent<StickManAnimation>();
+        man.stickManAnimation = root.AddComponent<StickManAnimation>();
+        man.stickManAnimation.anim = root.AddComponent<Animator>();
         man.audioSource = root.AddComponent<AudioSource>();
+        man.healthBarPrefab = HealthBar();
         Transform visual = Scenes.Node("Visual", root.transform).transform;
         Scenes.Node("Legs", root.transform);
         Part("Head", visual, man, new Vector3(0f, 1.5f, 0f));
@@ -73,6 +106,7 @@ public static class Prefabs
         GameObject part = Scenes.Node(name, parent);
         part.transform.localPosition = position;
         part.AddComponent<Collider2D>();
+        part.AddComponent<SpriteRenderer>();
         part.AddComponent<BodyPart>().stickMan = man;
     }
 
@@ -81,6 +115,7 @@ public static class Prefabs
         PlayerController player = Archer<PlayerController>("Player", new Vector3(-9f, -3f, 0f));
         player.minXAndMinY = new Vector2(-11f, -5f);
         player.maxXAndMaxY = new Vector2(-5f, 1f);
+        player.hp = 6f;
         return player.gameObject;
     }
 
@@ -89,6 +124,8 @@ public static class Prefabs
         EnemyController enemy = Archer<EnemyController>("Enemy", new Vector3(8f, -3.5f, 0f));
         enemy.minXAndMinY = new Vector2(4f, -4f);
         enemy.maxXAndMaxY = new Vector2(11f, 2f);
+        enemy.transform.localScale = new Vector3(-1f, 1f, 1f);
+        enemy.timeFire = 3f;
         enemy.postionEnemys = new[]
         {
             new PostionEnemy { minXAndY = new Vector2(4f, -3.5f), maxXAndY = new Vector2(10f, -3.5f) },
