@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using LormeTix.Bridge;
+using LormeTix.CrossPromotion;
 
 /// <summary>
 /// Holds the saved progress and settings and the state of the current match. The saved values are
@@ -81,6 +82,12 @@ public class GameController : MonoBehaviour
                 bow1.Add(i);
             }
         }
+    }
+
+    private void Start()
+    {
+        // The cross-promotion list loads once a launch, for this game's package name.
+        Controller.instance.Init(Application.identifier);
     }
 
     public void PreloadResource()
