@@ -51,6 +51,8 @@ namespace YumiMediationSDK.Api
         public event EventHandler<EventArgs> OnAdRewarded;
         public event EventHandler<EventArgs> OnAdClosed;
         bool ready;
+        static YumiRewardVideoAd playing;
+        Action end;
 
         public void LoadRewardVideoAd(string placementId, string channelId, string versionId)
         {
@@ -62,6 +64,7 @@ namespace YumiMediationSDK.Api
             return ready;
         }
 
+        // The video plays to its end on the next frame: rewarded, then closed.
         public void PlayRewardVideo()
         {
             if (!ready)
@@ -70,20 +73,32 @@ namespace YumiMediationSDK.Api
             }
             ready = false;
             Console.WriteLine("ad: rewarded");
-            Action raise = null;
-            raise = () =>
+            playing = this;
+            end = () => Close(true);
+            EngineLoop.Frame += end;
+        }
+
+        /// <summary>For tests only: the player closes the playing video before its end.</summary>
+        public static void CloseBeforeEnd()
+        {
+            if (playing != null)
             {
-                EngineLoop.Frame -= raise;
-                if (OnAdRewarded != null)
-                {
-                    OnAdRewarded(this, EventArgs.Empty);
-                }
-                if (OnAdClosed != null)
-                {
-                    OnAdClosed(this, EventArgs.Empty);
-                }
-            };
-            EngineLoop.Frame += raise;
+                playing.Close(false);
+            }
+        }
+
+        void Close(bool watched)
+        {
+            EngineLoop.Frame -= end;
+            playing = null;
+            if (watched && OnAdRewarded != null)
+            {
+                OnAdRewarded(this, EventArgs.Empty);
+            }
+            if (OnAdClosed != null)
+            {
+                OnAdClosed(this, EventArgs.Empty);
+            }
         }
 
         public void DestroyRewardVideo()
