@@ -3146,7 +3146,13 @@ public class UIManager : MonoBehaviour
 
     public void PressedShareBtnEndGamePvP()
     {
-        BridgeController.instance.ShareGame(null);
+        UnityEvent showComplete = new UnityEvent();
+        showComplete.AddListener(() =>
+        {
+            PlayerPrefs.SetInt("ShareGameNTime", PlayerPrefs.GetInt("ShareGameNTime") + 1);
+        });
+
+        BridgeController.instance.ShareGame(showComplete);
     }
 
     public void PressedReplayBtnEndGamePvP()
