@@ -144,6 +144,7 @@ public static class Scenes
         ui.outfitPanel.AddComponent<SuperScrollUI>();
         ui.bowStorePanel.AddComponent<SuperScrollUI>();
         ui.vipAccessPanel.AddComponent<VipAccessScroll>();
+        ui.EffectGoldGiftPanel.AddComponent<EffectGoldGift>();
         ui.colorLevelUpgrade = new[] { Color.white, new Color(0.3f, 0.8f, 0.3f, 1f), new Color(0.9f, 0.6f, 0.1f, 1f) };
         ui.enoughUpgrade = new Color(0.3f, 0.8f, 0.3f, 1f);
         ui.canUpgrade = Color.white;
@@ -185,7 +186,7 @@ public static class Scenes
         }
         Set(ui, "goldBonus", new[] { 100, 150, 200, 300, 500 });
         Set(ui, "minRd", 20);
-        Set(ui, "maxRd", 30);
+        Set(ui, "maxRd", 25);
         ui.contentCompleteBlackList = Node("contentCompleteBlackList", ui.completeBlackListPanel.transform).transform;
         ui.contentParentBlackList = Node("contentParentBlackList", ui.blackListPanel.transform).transform;
         ui.contentBlackList = Prefabs.BlackListRow();
