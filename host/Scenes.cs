@@ -139,6 +139,7 @@ public static class Scenes
         ui.bgInGame = Node("bgInGame", canvas.transform, false);
         ui.goldPanel.AddComponent<Text>();
         ui.revivePanel.AddComponent<AudioSource>();
+        ui.getNewWeaponPanel.AddComponent<AudioSource>();
         ui.revivePanel.AddComponent<ReviveController>();
         ui.mode2PlayerPanel.AddComponent<Mode2PlayerController>().timeMode2Player = 2;
         ui.outfitPanel.AddComponent<SuperScrollUI>();
