@@ -9,15 +9,21 @@ using Xunit;
 /// </summary>
 public class RewardTests
 {
-    // A first launch, then a second one on the same save after setPrefs has changed it.
-    static GameHost Relaunch(Action setPrefs)
+    // The game launched again on the same save.
+    static GameHost Restart()
     {
-        TestGame.Start().Wait(1);
-        setPrefs();
         PlayerPrefs.Save();
         GameHost host = new GameHost(Path.GetDirectoryName(Application.persistentDataPath));
         host.Wait(1);
         return host;
+    }
+
+    // A first launch, then a second one after setPrefs has changed the save.
+    static GameHost Relaunch(Action setPrefs)
+    {
+        TestGame.Start().Wait(1);
+        setPrefs();
+        return Restart();
     }
 
     // A campaign match lost as the player's last death ends it, then the way home.
@@ -39,6 +45,14 @@ public class RewardTests
         Assert.Equal(gold.ToString(), host.Run("get GameController.gold"));
         Assert.Equal(gold.ToString(), host.Pref("Gold"));
         Assert.Equal(gold.ToString(), host.Run("get UIManager.goldTxtMainPanel.text"));
+    }
+
+    // Twenty minutes have passed: the home gift is open whatever its wait.
+    static void OpenHomeGift(GameHost host)
+    {
+        PlayerPrefs.SetFloat("TimeGift", 20 * 60);
+        host.Wait(0.1f);
+        Assert.Equal("True", host.Run("get UIManager.giftMainPanel.raycastTarget"));
     }
 
     static string Yesterday()
@@ -130,6 +144,25 @@ public class RewardTests
         Assert.Equal("False", host.Run("get DailyBonusManager.dailyBonusPanel.activeSelf"));
         LoseMatch(host);
         Assert.Equal("False", host.Run("get DailyBonusManager.dailyBonusPanel.activeSelf"));
+        Assert.Empty(EngineLoop.Errors);
+    }
+
+    [Fact]
+    public void DailyBonusOfARoundsLastMatchLeadsToTheRoundsSpin()
+    {
+        GameHost host = TestGame.Start();
+        host.Wait(2);
+        // As the win over the round's last boss leaves it.
+        GameController.instance.level = GameController.instance.endLv + 1;
+
+        LoseMatch(host);
+        host.Click("DailyBonusManager.GetGiftDaily");
+        host.Wait(3);
+
+        Assert.Equal("True", host.Run("get UIManager.completeBlackListPanel.activeSelf"));
+        host.Wait(2);
+        Assert.Equal("True", host.Run("get UIManager.isRandomGift"));
+        Assert.True(UIManager.instance.animCompleteBlackList.GetBool("IsRun"));
         Assert.Empty(EngineLoop.Errors);
     }
 
@@ -280,6 +313,7 @@ public class RewardTests
         host.Wait(1);
         foreach (int next in new[] { 10, 15, 20, 20 })
         {
+            OpenHomeGift(host);
             host.Click("UIManager.PressedGiftBtnMainPanel");
             Assert.Equal(next.ToString(), host.Pref("TimeOfGift"));
             Assert.Equal("0", host.Pref("TimeGift"));
@@ -293,8 +327,10 @@ public class RewardTests
         GameHost host = Relaunch(() => PlayerPrefs.SetInt("IsVipAccess", 1));
         for (int i = 0; i < 10; i++)
         {
+            OpenHomeGift(host);
             host.Click("UIManager.PressedGiftBtnMainPanel");
             Assert.InRange(Shown(host), 40, 65);
+            host.Wait(2);
         }
     }
 
@@ -317,15 +353,11 @@ public class RewardTests
         Assert.Equal("False", host.Run("get NoelManager.timeGiftTxt1.transform.parent.gameObject.activeSelf"));
 
         PlayerPrefs.SetFloat("TimeGift1", 600);
-        PlayerPrefs.Save();
-        host = new GameHost(Path.GetDirectoryName(Application.persistentDataPath));
-        host.Wait(1);
+        host = Restart();
         Assert.Equal("False", host.Run("get NoelManager.giftAnim1.raycastTarget"));
 
         PlayerPrefs.SetString("LastOpenDayNoel", Yesterday());
-        PlayerPrefs.Save();
-        host = new GameHost(Path.GetDirectoryName(Application.persistentDataPath));
-        host.Wait(1);
+        host = Restart();
         Assert.Equal("0", host.Pref("CountGiftNoel1"));
         Assert.Equal("True", host.Run("get NoelManager.giftAnim1.raycastTarget"));
         Assert.Equal("True", host.Run("get NoelManager.timeGiftTxt1.transform.parent.gameObject.activeSelf"));
@@ -343,9 +375,7 @@ public class RewardTests
         Assert.Equal("False", host.Run("get DailyBonusManager.dailyBonusPanel.activeSelf"));
 
         PlayerPrefs.SetString("LastOpenDay", Yesterday());
-        PlayerPrefs.Save();
-        host = new GameHost(Path.GetDirectoryName(Application.persistentDataPath));
-        host.Wait(1);
+        host = Restart();
         LoseMatch(host);
         Assert.Equal("2", host.Pref("Day"));
         host.Click("DailyBonusManager.GetGiftDaily");
@@ -353,9 +383,7 @@ public class RewardTests
 
         PlayerPrefs.SetInt("Day", 5);
         PlayerPrefs.SetString("LastOpenDay", Yesterday());
-        PlayerPrefs.Save();
-        host = new GameHost(Path.GetDirectoryName(Application.persistentDataPath));
-        host.Wait(1);
+        host = Restart();
         LoseMatch(host);
         Assert.Equal("False", host.Run("get DailyBonusManager.dailyBonusPanel.activeSelf"));
         Assert.Equal("5", host.Pref("Day"));
@@ -452,9 +480,7 @@ public class RewardTests
         Assert.Equal("none", host.Pref("IsRate"));
 
         PlayerPrefs.SetInt("IsRate", 1);
-        PlayerPrefs.Save();
-        host = new GameHost(Path.GetDirectoryName(Application.persistentDataPath));
-        host.Wait(1);
+        host = Restart();
         for (int i = 0; i < 10; i++)
         {
             LoseMatch(host);
