@@ -43,6 +43,18 @@ public class GameHost
     /// <summary>Carries out one command line and returns what it prints (empty for none).</summary>
     public string Run(string line)
     {
+        try
+        {
+            return Command(line);
+        }
+        catch (Exception e)
+        {
+            return "error: " + (e.InnerException ?? e).Message;
+        }
+    }
+
+    string Command(string line)
+    {
         string[] words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0)
         {

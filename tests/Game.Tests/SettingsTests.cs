@@ -195,17 +195,18 @@ public class SettingsTests
     {
         GameHost host = Home();
         host.Click("UIManager.PressedFBBtnSettingPanel");
-        host.Wait(0.5f);
-        UIManager.instance.EffectGoldGiftPanel.SetActive(false);
+        host.Wait(2f);
+        Assert.Equal("100", host.Run("get GameController.gold"));
 
         string printed = Printed.By(() =>
         {
             host.Click("UIManager.PressedFBBtnSettingPanel");
-            host.Wait(0.5f);
+            host.Wait(2f);
         });
 
         Assert.Contains("open-url: https://www.facebook.com/example-studio", printed);
-        Assert.Equal("False", host.Run("get UIManager.EffectGoldGiftPanel.activeSelf"));
+        Assert.Equal("100", host.Run("get GameController.gold"));
+        Assert.Equal("100", host.Pref("Gold"));
         Assert.Equal("1", host.Pref("ShareGameNTime"));
     }
 
