@@ -2599,6 +2599,7 @@ public class UIManager : MonoBehaviour
     /// </summary>
     public void CancelVip()
     {
+        GameController.instance.isVipAccess = 0;
         PlayerPrefs.SetInt("IsVipAccess", 0);
         GameController.instance.currentBow = 0;
         GameController.instance.currentOutfit = -1;

@@ -11,6 +11,8 @@ namespace DG.Tweening
 
     public enum RotateMode { FastBeyond360 }
 
+    public enum LoopType { Restart, Yoyo }
+
     public class Tween
     {
         static readonly List<Tween> running = new List<Tween>();
@@ -20,6 +22,10 @@ namespace DG.Tweening
         public float elapsed;
         public Ease ease;
         public bool isActive = true;
+        // -1 loops for ever; a Yoyo loop runs every other pass backwards.
+        internal int loops = 1;
+        internal LoopType loopType;
+        int loopsDone;
         internal TweenCallback onComplete;
         // begin captures the start value; apply sets the value at progress p (exactly the end at 1).
         readonly Action begin;
@@ -71,9 +77,14 @@ namespace DG.Tweening
             }
             elapsed += dt;
             float p = duration > 0 ? Math.Min(elapsed / duration, 1f) : 1f;
-            apply(p);
+            apply(loopType == LoopType.Yoyo && loopsDone % 2 == 1 ? 1f - p : p);
             if (p >= 1f)
             {
+                if (loops < 0 || ++loopsDone < loops)
+                {
+                    elapsed -= duration;
+                    return;
+                }
                 Kill();
                 if (onComplete != null)
                 {
@@ -167,6 +178,20 @@ namespace DG.Tweening
                 p => target.anchoredPosition3D = Tween.Lerp(start, endValue, p));
         }
 
+        public static Tweener DOScale(this Transform target, float endValue, float duration)
+        {
+            Vector3 start = Vector3.zero;
+            return new Tweener(target, duration, () => start = target.localScale,
+                p => target.localScale = Tween.Lerp(start, Vector3.one * endValue, p));
+        }
+
+        public static Tweener DOColor(this UnityEngine.UI.Graphic target, Color endValue, float duration)
+        {
+            Color start = Color.white;
+            return new Tweener(target, duration, () => start = target.color, p => target.color = new Color(
+                Tween.Lerp(start.r, endValue.r, p), Tween.Lerp(start.g, endValue.g, p), Tween.Lerp(start.b, endValue.b, p), Tween.Lerp(start.a, endValue.a, p)));
+        }
+
         public static int DOKill(this Component target, bool complete = false)
         {
             return Tween.KillTarget(target, complete);
@@ -179,6 +204,13 @@ namespace DG.Tweening
         public static T SetEase<T>(this T t, Ease ease) where T : Tween
         {
             t.ease = ease;
+            return t;
+        }
+
+        public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween
+        {
+            t.loops = loops;
+            t.loopType = loopType;
             return t;
         }
 
