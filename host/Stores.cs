@@ -9,6 +9,8 @@ public static class Stores
 {
     public static void Build(UIManager ui)
     {
+        // The new-item panel plays its jingle.
+        ui.getNewWeaponPanel.AddComponent<AudioSource>();
         BuildOutfits(ui);
         BuildBows(ui);
     }
@@ -47,8 +49,11 @@ public static class Stores
                 slot.shopSlotImg = Scenes.Node<Image>("slot", slot.transform);
                 slot.nameOutfitTxt = Scenes.Node<Text>("name", slot.transform);
                 slot.nameOutfitTxt.text = slot.nameOutfit;
-                // The lock overlay is the slot's last child.
-                Scenes.Node("lock", slot.transform);
+                if (id > 18)
+                {
+                    // The lock overlay is the pack slot's last child.
+                    Scenes.Node("lock", slot.transform);
+                }
                 ui.outfitUI.Add(slot);
             }
         }
@@ -69,6 +74,10 @@ public static class Stores
         Scenes.Node("bowShown", ui.bowParentSelectedBowStore);
         Scenes.Node("arrowShown", ui.arrowParentSelectedBowStore);
         ui.weaponSelectedBowStore = Scenes.Node("weaponSelectedBowStore", panel).transform;
+        SuperScrollUI scroll = ui.bowStorePanel.GetComponent<SuperScrollUI>();
+        scroll.isUnLockRandom = true;
+        scroll.unLockBtn = Scenes.Node<Image>("unLockRandomBtn", panel);
+        scroll.priceUnLock = 1000;
 
         var slots = new BowUI[data.Length];
         // Five rows of six regular bows (IDs 0-29).
@@ -105,6 +114,8 @@ public static class Stores
         slot.nameBow = bow.GetProperty("name").GetString();
         slot.unLockColor = Color.white;
         slot.unLockColorTxt = Color.white;
+        slot.lockColor = new Color(0.5f, 0.5f, 0.5f, 1f);
+        slot.lockColorTxt = new Color(0.7f, 0.7f, 0.7f, 1f);
         slot.character = Prefabs.Asset("character " + id);
         slot.pick = Scenes.Node("pick", slot.transform).transform;
         slot.shopSlotImg = Scenes.Node<Image>("slot", slot.transform);
@@ -112,8 +123,11 @@ public static class Stores
         slot.nameBowTxt = Scenes.Node<Text>("name", slot.transform);
         slot.nameBowTxt.text = slot.nameBow;
         slot.pieceBowTxt = Scenes.Node<Text>("piece", slot.transform);
-        // The lock overlay is the slot's last child.
-        Scenes.Node("lock", slot.transform);
+        if (id >= 30)
+        {
+            // The lock overlay is the pack slot's last child.
+            Scenes.Node("lock", slot.transform);
+        }
         return slot;
     }
 }

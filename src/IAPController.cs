@@ -47,6 +47,8 @@ public class IAPController : MonoBehaviour
         {
             UIManager.instance.CancelVip();
             LanguageManager.instance.SetVipText(true);
+            // The texts were set in UIManager.Start; the offer's button text follows vipPanel.
+            LanguageManager.instance.SetLanguageTxt();
         }
     }
 

@@ -1,18 +1,19 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-// The scroll of a store panel. In the bow store it carries the unlock-random button, which
-// unlocks a random locked bow for priceUnLock gold; outfits unlock by mission and have none.
+// The scroll of a store panel. The bow store's carries the unlock-random button, which unlocks a
+// random locked bow for priceUnLock gold; outfits unlock by mission and have none.
 public class SuperScrollUI : MonoBehaviour
 {
     // One entry per group of six outfits (outfit store only).
     public int[] valueAccessory;
+    public bool isUnLockRandom;
     public Image unLockBtn;
     public int priceUnLock;
 
     public void SetUnlockBtn()
     {
-        if (unLockBtn == null)
+        if (!isUnLockRandom)
         {
             return;
         }

@@ -8,7 +8,7 @@ public class TweenUI : MonoBehaviour
 {
     public float scaleUp = 1.1f;
     public float timeTween = 0.25f;
-    public Color tweenColor;
+    public Color tweenColor = new Color(1.0f, 1.0f, 1.0f, 0.5f);
 
     public void OnStartScaleUpdate()
     {
