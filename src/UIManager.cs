@@ -3147,7 +3147,13 @@ public class UIManager : MonoBehaviour
 
     public void PressedShareBtnEndGamePvP()
     {
-        BridgeController.instance.ShareGame(null);
+        UnityEvent showComplete = new UnityEvent();
+        showComplete.AddListener(() =>
+        {
+            PlayerPrefs.SetInt("ShareGameNTime", PlayerPrefs.GetInt("ShareGameNTime") + 1);
+        });
+
+        BridgeController.instance.ShareGame(showComplete);
     }
 
     public void PressedReplayBtnEndGamePvP()
