@@ -9,8 +9,6 @@ public static class Stores
 {
     public static void Build(UIManager ui)
     {
-        // The new-item panel plays its jingle.
-        ui.getNewWeaponPanel.AddComponent<AudioSource>();
         BuildOutfits(ui);
         BuildBows(ui);
     }
