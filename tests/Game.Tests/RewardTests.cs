@@ -324,7 +324,10 @@ public class RewardTests
     [Fact]
     public void VipHomeGiftGivesAThirdMore()
     {
-        GameHost host = Relaunch(() => PlayerPrefs.SetInt("IsVipAccess", 1));
+        GameHost host = TestGame.Start();
+        host.Wait(1);
+        // A VIP player: the store holds the subscription, so the flag stands.
+        GameController.instance.isVipAccess = 1;
         for (int i = 0; i < 10; i++)
         {
             OpenHomeGift(host);
