@@ -324,11 +324,13 @@ public class PlayerController : StickMan
                 if (transform.position.x < 0 && GameController.instance.control == 0 || transform.position.x > 0 && GameController.instance.control == 1)
                 {
                     GameController.instance.score2 += point;
+                    GameController.instance.headShot2 += bodyPart.Equals("Head") ? 1 : 0;
                     UIManager.instance.SetScoreTxtPlayer(false);
                 }
                 else if (transform.position.x < 0 && GameController.instance.control == 1 || transform.position.x > 0 && GameController.instance.control == 0)
                 {
                     GameController.instance.score1 += point;
+                    GameController.instance.headShot1 += bodyPart.Equals("Head") ? 1 : 0;
                     UIManager.instance.SetScoreTxtPlayer(true);
                 }
             }
