@@ -484,6 +484,7 @@ public class Manager : MonoBehaviour {
             bow.GetComponent<BowScript>().OnStart(boss.GetComponent<BossController>().damage);
         }
 
+        boss.GetComponent<BossController>().idPostion = newIdPosY;
         // isMove is also set before the coroutine starts. OnBossEndAppear reads it after 0.5 s to
         // decide whether to reparent child 1.
         StartCoroutine(OnBossEndAppear(boss));
