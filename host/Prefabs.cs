@@ -79,7 +79,7 @@ public static class Prefabs
     }
 
     // An archer: child 0 is the visual root with the body parts, child 1 the part that joins it in a
-    // moving match.
+    // moving match, where it walks 1.5 units a second.
     static T Archer<T>(string name, Vector3 position) where T : StickMan
     {
         GameObject root = Asset(name);
@@ -89,6 +89,7 @@ public static class Prefabs
         man.stickManAnimation.anim = root.AddComponent<Animator>();
         man.audioSource = root.AddComponent<AudioSource>();
         man.healthBarPrefab = HealthBar();
+        man.speedMove = 1.5f;
         Transform visual = Scenes.Node("Visual", root.transform).transform;
         Scenes.Node("Legs", root.transform);
         Part("Head", visual, man, new Vector3(0f, 1.5f, 0f));
@@ -139,6 +140,8 @@ public static class Prefabs
     {
         BossController boss = Archer<BossController>("Boss", new Vector3(8f, -3.5f, 0f));
         boss.isBoss = true;
+        boss.minXAndMinY = new Vector2(4f, -4f);
+        boss.maxXAndMaxY = new Vector2(11f, 2f);
         boss.accelAngle = 60f;
         boss.accelForce = 15f;
         boss.postionEnemys = new PostionEnemy[0];

@@ -67,6 +67,18 @@ public class EnemyController : StickMan
         CaculateBonus(bodyPart);
     }
 
+    bool IsLastEnemy()
+    {
+        foreach (EnemyController enemy in Manager.instance.characterTF.GetComponentsInChildren<EnemyController>())
+        {
+            if (!enemy.isDie)
+            {
+                return false;
+            }
+        }
+        return true;
+    }
+
     public override void CaculateBonus(string bodyPart)
     {
         base.CaculateBonus(bodyPart);
@@ -103,9 +115,8 @@ public class EnemyController : StickMan
             }
             GameController.instance.exp += 1;
             UIManager.instance.SetProgressBarLevel(Manager.instance.expEnough);
-            // isSpawnBoss stops a second enemy, still alive when the boss was called, from
-            // calling another.
-            if (!Manager.instance.isSpawnBoss)
+            // Above level 30 two enemies fight at once; the match goes on at the last one's death.
+            if (IsLastEnemy())
             {
                 if (GameController.instance.exp >= Manager.instance.expEnough)
                 {

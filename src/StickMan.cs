@@ -23,16 +23,34 @@ public class StickMan : MonoBehaviour
     public GameObject helmet, armToBowParent;
     public AudioSource audioSource;
     public Vector2 minXAndMinY, maxXAndMaxY;
+    public float speedMove;
     // A pooled bar: its child 0 is the fill Image.
     public GameObject healthBarPrefab;
     private Coroutine coShield;
+    private float dirMove = 1f;
 
     public void Start()
     {
     }
 
+    // In a moving match the man walks to and fro inside his bounds, which are set for control 0
+    // and mirrored otherwise.
     public void Update()
     {
+        if (!isMove || isDie || isFreeze || GameController.instance.stateGame != StateGame.RunningGame)
+        {
+            return;
+        }
+        float side = GameController.instance.control == 0 ? 1f : -1f;
+        if (transform.position.x * side <= minXAndMinY.x)
+        {
+            dirMove = 1f;
+        }
+        else if (transform.position.x * side >= maxXAndMaxY.x)
+        {
+            dirMove = -1f;
+        }
+        transform.position += new Vector3(dirMove * side * speedMove * Time.deltaTime, 0f, 0f);
     }
 
     public virtual IEnumerator DestroyGameObject()
