@@ -166,7 +166,7 @@ public class GameHost
 
     /// <summary>
     /// The physics' part: the newest arrow in flight not shot by the target strikes the named part
-    /// of the target, through the arrow's own collision message.
+    /// of the target, where it stands, through the arrow's own collision message.
     /// </summary>
     public string Hit(string target, string part)
     {
@@ -198,6 +198,7 @@ public class GameHost
         {
             return "no " + part + " on " + target;
         }
+        arrow.transform.position = collider.transform.position;
         if (arrowType.GetMethod("OnTriggerEnter2D", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null)
         {
             arrow.gameObject.SendMessage("OnTriggerEnter2D", collider);

@@ -150,10 +150,13 @@ public static class Prefabs
         return boss.gameObject;
     }
 
+    // Falls 3 units a second to the ground at y -4.5.
     public static GameObject GiftNoel()
     {
         GameObject gift = Asset("GiftNoel");
-        gift.AddComponent<GiftNoel>();
+        GiftNoel noel = gift.AddComponent<GiftNoel>();
+        noel.speedFall = 3f;
+        noel.minY = -4.5f;
         gift.AddComponent<Collider2D>();
         return gift;
     }

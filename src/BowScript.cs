@@ -19,6 +19,7 @@ public class BowScript : MonoBehaviour
     public Vector3 startPos;
     public float angleAutoFire, forceAutoFire;
     public GameObject arrowPrefab;
+    public TypeArrow typeArrow;
     // Dots along the predicted flight, shown while the player draws.
     public Transform hintFire;
     // Arrow speed per unit of drag, and its cap.
@@ -71,6 +72,7 @@ public class BowScript : MonoBehaviour
         {
             arrow = Instantiate(arrowPrefab, BowShaft.transform).GetComponent<Arrow>();
             arrow.stickMan = stickMan;
+            arrow.typeArrow = typeArrow;
         }
     }
 

@@ -67,6 +67,13 @@ public class EnemyController : StickMan
         CaculateBonus(bodyPart);
     }
 
+    // A bomb strikes no body part, so its kill has no headshot bonus.
+    public override void GetBomb(float damage)
+    {
+        base.GetBomb(damage);
+        CaculateBonus("");
+    }
+
     bool IsLastEnemy()
     {
         foreach (EnemyController enemy in Manager.instance.characterTF.GetComponentsInChildren<EnemyController>())

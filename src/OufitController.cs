@@ -38,6 +38,8 @@ public class OufitController : MonoBehaviour
         stickMan.GetComponent<StickMan>().helmet = helmet.gameObject;
     }
 
+    // Manager adds the outfit's level to hp right after this call, so hp is 6 + level, as the
+    // stores show it, with nothing added here.
     public void AddHp()
     {
     }

@@ -26,7 +26,7 @@ public class StickMan : MonoBehaviour
     public float speedMove;
     // A pooled bar: its child 0 is the fill Image.
     public GameObject healthBarPrefab;
-    private Coroutine coShield;
+    private Coroutine coShield, coIce;
     private float dirMove = 1f;
 
     public void Start()
@@ -95,6 +95,51 @@ public class StickMan : MonoBehaviour
         curHp = Mathf.Max(curHp - damage, 0);
         isDie = curHp <= 0;
         SetHealthBar(true);
+    }
+
+    // An ice arrow freezes the man for 3 seconds; a new one starts the time again.
+    public void GetIce()
+    {
+        if (coIce != null)
+        {
+            StopCoroutine(coIce);
+        }
+        coIce = StartCoroutine(Ice());
+    }
+
+    IEnumerator Ice()
+    {
+        isFreeze = true;
+        SoundAndAudioManager.instance.SetAudioHuman(audioSource, SoundAndAudioManager.instance.ice);
+        yield return new WaitForSeconds(3f);
+        isFreeze = false;
+    }
+
+    public void GetFire()
+    {
+        StartCoroutine(Fire());
+    }
+
+    // A fire arrow's flame flares big, then dies down small; each second of burning takes 1 hp
+    // through GetBomb, the harm that strikes no body part.
+    IEnumerator Fire()
+    {
+        GameObject[] flames = { Manager.instance.effectBigFire, Manager.instance.effectSmallFire };
+        AudioClip[] sounds = { SoundAndAudioManager.instance.fireGrowBig, SoundAndAudioManager.instance.fireGrowSmall };
+        for (int i = 0; i < flames.Length; i++)
+        {
+            GameObject flame = Instantiate(flames[i], transform);
+            flame.SetActive(true);
+            flame.GetComponent<ParticleSystem>().Play();
+            Destroy(flame, 1f);
+            SoundAndAudioManager.instance.SetAudioHuman(audioSource, sounds[i]);
+            yield return new WaitForSeconds(1f);
+            if (isDie)
+            {
+                yield break;
+            }
+            GetBomb(1f);
+        }
     }
 
     public void GetShieldItem(float time, bool isFree)

@@ -1,0 +1,7 @@
+public enum TypeArrow
+{
+    Normal,
+    Bomb,
+    Ice,
+    Fire
+}
