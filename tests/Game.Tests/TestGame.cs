@@ -1,11 +1,19 @@
 using System.IO;
+using UnityEngine;
 
-/// <summary>A fresh game on a new, empty save, started through the host as the program starts it.</summary>
+/// <summary>A fresh game on a new save, started through the host as the program starts it.</summary>
 public static class TestGame
 {
-    public static GameHost Start()
+    // The save may be given some int values first, e.g. ("Level", 31).
+    public static GameHost Start(params (string key, int value)[] prefs)
     {
-        string prefs = Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName());
-        return new GameHost(prefs);
+        string folder = Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName());
+        PlayerPrefs.Open(folder);
+        foreach ((string key, int value) in prefs)
+        {
+            PlayerPrefs.SetInt(key, value);
+        }
+        PlayerPrefs.Save();
+        return new GameHost(folder);
     }
 }
