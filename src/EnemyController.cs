@@ -67,6 +67,25 @@ public class EnemyController : StickMan
         CaculateBonus(bodyPart);
     }
 
+    // A bomb strikes no body part, so its kill has no headshot bonus.
+    public override void GetBomb(float damage)
+    {
+        base.GetBomb(damage);
+        CaculateBonus("");
+    }
+
+    bool IsLastEnemy()
+    {
+        foreach (EnemyController enemy in Manager.instance.characterTF.GetComponentsInChildren<EnemyController>())
+        {
+            if (!enemy.isDie)
+            {
+                return false;
+            }
+        }
+        return true;
+    }
+
     public override void CaculateBonus(string bodyPart)
     {
         base.CaculateBonus(bodyPart);
@@ -103,9 +122,8 @@ public class EnemyController : StickMan
             }
             GameController.instance.exp += 1;
             UIManager.instance.SetProgressBarLevel(Manager.instance.expEnough);
-            // isSpawnBoss stops a second enemy, still alive when the boss was called, from
-            // calling another.
-            if (!Manager.instance.isSpawnBoss)
+            // Above level 30 two enemies fight at once; the match goes on at the last one's death.
+            if (IsLastEnemy())
             {
                 if (GameController.instance.exp >= Manager.instance.expEnough)
                 {
