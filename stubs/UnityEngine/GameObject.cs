@@ -20,17 +20,6 @@ namespace UnityEngine
 
         public GameObject(string name) : this(name, new Transform()) { }
 
-        public GameObject(string name, params Type[] components) : this(name, Array.IndexOf(components, typeof(RectTransform)) >= 0 ? new RectTransform() : new Transform())
-        {
-            foreach (Type type in components)
-            {
-                if (type != typeof(RectTransform) && type != typeof(Transform))
-                {
-                    AddComponent(type);
-                }
-            }
-        }
-
         internal GameObject(string name, Transform transform)
         {
             this.name = name;
@@ -186,8 +175,6 @@ namespace UnityEngine
                 OnEnabledChanged();
             }
         }
-
-        public bool isActiveAndEnabled { get { return enabledValue && go != null && go.activeInHierarchy; } }
 
         internal virtual void OnEnabledChanged() { }
     }

@@ -221,8 +221,6 @@ namespace UnityEngine
     /// </summary>
     public class RectTransform : Transform
     {
-        public Vector2 sizeDelta;
-
         public Vector2 anchoredPosition
         {
             get { return localPosition; }
