@@ -13,16 +13,6 @@ public class CampaignTests
         return host;
     }
 
-    // A drag back and down from the bow, released: the player's shot; then the arrow strikes.
-    static string Shoot(GameHost host, string target, string part)
-    {
-        host.Wait(1);
-        host.Run("touch Began 400 300");
-        host.Run("touch Moved 300 250");
-        host.Run("touch Ended 300 250");
-        return host.Run("hit " + target + " " + part);
-    }
-
     // The enemy shoots every 4.5 s and its arrows last 5 s, so one is in flight after this wait.
     static string EnemyHits(GameHost host, string part)
     {
@@ -47,15 +37,15 @@ public class CampaignTests
         Assert.Equal("1", host.Run("get GameController.isPlayTutorial"));
         Assert.Equal("1", host.Pref("IsPlayTutorial"));
         Assert.Equal("False", host.Run("get UIManager.animTutorial.gameObject.activeSelf"));
-        Assert.Equal("hit enemy Head", Shoot(host, "enemy", "Head"));
+        Assert.Equal("hit enemy Head", TestGame.Shoot(host, "enemy", "Head"));
         Assert.Equal("False", host.Run("get Manager.isSpawnBoss"));
-        Assert.Equal("hit enemy Body", Shoot(host, "enemy", "Body"));
+        Assert.Equal("hit enemy Body", TestGame.Shoot(host, "enemy", "Body"));
         Assert.Equal("True", host.Run("get UIManager.animBoss.activeSelf"));
 
         host.Wait(2);
         for (int i = 0; i < 3; i++)
         {
-            Assert.Equal("hit boss Head", Shoot(host, "boss", "Head"));
+            Assert.Equal("hit boss Head", TestGame.Shoot(host, "boss", "Head"));
         }
         host.Wait(0.5f);
         Assert.Equal("0", host.Run("get UIManager.healthBarModeCampainPanel.fillAmount"));
@@ -72,7 +62,7 @@ public class CampaignTests
         host.Wait(1);
         Assert.Equal("False", host.Run("get UIManager.endWinModeCampainPanel.activeSelf"));
         Assert.Equal("Level 2", host.Run("get UIManager.levelTxtModeCampainPanel.text"));
-        Assert.Equal("hit enemy Head", Shoot(host, "enemy", "Head"));
+        Assert.Equal("hit enemy Head", TestGame.Shoot(host, "enemy", "Head"));
         Assert.Equal("1", host.Run("get GameController.exp"));
         Assert.Empty(EngineLoop.Errors);
     }
@@ -182,11 +172,11 @@ public class CampaignTests
         Assert.Equal(1, Object.FindObjectsOfType(typeof(EnemyController), false).Cast<EnemyController>().Count(e => !e.isDie));
 
         GameController.instance.exp = 1;
-        Shoot(host, "enemy", "Body");
+        TestGame.Shoot(host, "enemy", "Body");
         Assert.False(Manager.instance.isSpawnBoss);
         Assert.Equal(1, Object.FindObjectsOfType(typeof(EnemyController), false).Cast<EnemyController>().Count(e => !e.isDie));
 
-        Shoot(host, "enemy", "Body");
+        TestGame.Shoot(host, "enemy", "Body");
         Assert.True(Manager.instance.isSpawnBoss);
         host.Wait(2);
         Assert.Empty(Object.FindObjectsOfType(typeof(EnemyController), false));

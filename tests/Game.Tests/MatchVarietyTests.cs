@@ -21,20 +21,11 @@ public class MatchVarietyTests
         }
     }
 
-    static string Shoot(GameHost host, string target, string part)
-    {
-        host.Wait(1);
-        host.Run("touch Began 400 300");
-        host.Run("touch Moved 300 250");
-        host.Run("touch Ended 300 250");
-        return host.Run("hit " + target + " " + part);
-    }
-
     // The next kill reaches the level's goal.
     static BossController CallBoss(GameHost host)
     {
         GameController.instance.exp = (int)Manager.instance.expEnough - 1;
-        Shoot(host, "enemy", "Head");
+        TestGame.Shoot(host, "enemy", "Head");
         host.Wait(2);
         return Object.FindObjectOfType<BossController>();
     }
@@ -52,7 +43,7 @@ public class MatchVarietyTests
         int lane = boss.idPostion;
         boss.checkTeleport.SetActive(true);
 
-        Assert.Equal("hit boss checkTeleport", Shoot(host, "boss", "checkTeleport"));
+        Assert.Equal("hit boss checkTeleport", TestGame.Shoot(host, "boss", "checkTeleport"));
         Assert.False(boss.gameObject.activeSelf);
         host.Wait(0.6f);
 
@@ -72,7 +63,7 @@ public class MatchVarietyTests
         boss.checkTeleport.SetActive(true);
         boss.GetShieldItem(2f, true);
 
-        Shoot(host, "boss", "checkTeleport");
+        TestGame.Shoot(host, "boss", "checkTeleport");
         Assert.True(boss.gameObject.activeSelf);
         Assert.Equal("hit boss Body", host.Run("hit boss Body"));
         Assert.Equal(boss.hp, boss.curHp);
@@ -87,7 +78,7 @@ public class MatchVarietyTests
         Manager.instance.barrier.gameObject.SetActive(true);
         EnemyController enemy = LivingEnemies()[0];
 
-        Assert.Equal("hit barrier Body", Shoot(host, "barrier", "Body"));
+        Assert.Equal("hit barrier Body", TestGame.Shoot(host, "barrier", "Body"));
         Arrow arrow = Manager.instance.barrier.GetComponentInChildren<Arrow>();
         Assert.False(arrow.isFlying);
         Assert.Equal("trungGo", host.Run("get SoundAndAudioManager.otherSource.clip"));
@@ -125,11 +116,11 @@ public class MatchVarietyTests
         Assert.Equal(2, LivingEnemies().Length);
         GameController.instance.exp = (int)Manager.instance.expEnough - 2;
 
-        Shoot(host, "enemy", "Head");
+        TestGame.Shoot(host, "enemy", "Head");
         Assert.Single(LivingEnemies());
         Assert.False(Manager.instance.isSpawnBoss);
 
-        Shoot(host, "enemy", "Head");
+        TestGame.Shoot(host, "enemy", "Head");
         Assert.Empty(LivingEnemies());
         Assert.True(Manager.instance.isSpawnBoss);
         Assert.Empty(EngineLoop.Errors);
@@ -142,7 +133,7 @@ public class MatchVarietyTests
         GameHost host = StartMatch(2, false, 24);
         EnemyController enemy = LivingEnemies()[0];
 
-        Shoot(host, "enemy", "Body");
+        TestGame.Shoot(host, "enemy", "Body");
         Assert.True(enemy.isDie);
         Assert.Equal(1, GameController.instance.exp);
         Assert.Equal("arrowExplosion", host.Run("get SoundAndAudioManager.otherSource.clip"));
@@ -158,7 +149,7 @@ public class MatchVarietyTests
         GameHost host = StartMatch(2, false, 32);
         BossController boss = CallBoss(host);
 
-        Shoot(host, "boss", "Body");
+        TestGame.Shoot(host, "boss", "Body");
         Assert.Equal(boss.hp - Manager.instance.player1.bow.damage, boss.curHp);
         Assert.True(boss.isFreeze);
         host.Wait(2.9f);
@@ -174,7 +165,7 @@ public class MatchVarietyTests
         GameHost host = StartMatch(2, false, 28);
         BossController boss = CallBoss(host);
 
-        Shoot(host, "boss", "Body");
+        TestGame.Shoot(host, "boss", "Body");
         float hp = boss.curHp;
         Assert.True(boss.hp > hp);
         host.Wait(1.05f);
@@ -204,7 +195,7 @@ public class MatchVarietyTests
         GameHost host = StartMatch(2);
         GiftNoel gift = Object.FindObjectOfType<GiftNoel>();
 
-        Assert.Equal("hit gift Body", Shoot(host, "gift", "Body"));
+        Assert.Equal("hit gift Body", TestGame.Shoot(host, "gift", "Body"));
         Assert.False(gift.gameObject.activeSelf);
         Assert.Equal("False", host.Run("get NoelManager.isFalling"));
         Assert.Equal("+35", host.Run("get UIManager.goldAddEffectGoldGift.text"));

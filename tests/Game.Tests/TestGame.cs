@@ -16,4 +16,14 @@ public static class TestGame
         PlayerPrefs.Save();
         return new GameHost(folder);
     }
+
+    // A drag back and down from player 1's bow, released: the player's shot; then the arrow strikes.
+    public static string Shoot(GameHost host, string target, string part)
+    {
+        host.Wait(1);
+        host.Run("touch Began 400 300");
+        host.Run("touch Moved 300 250");
+        host.Run("touch Ended 300 250");
+        return host.Run("hit " + target + " " + part);
+    }
 }
