@@ -3147,13 +3147,7 @@ public class UIManager : MonoBehaviour
 
     public void PressedShareBtnEndGamePvP()
     {
-        UnityEvent showComplete = new UnityEvent();
-        showComplete.AddListener(() =>
-        {
-            PlayerPrefs.SetInt("ShareGameNTime", PlayerPrefs.GetInt("ShareGameNTime") + 1);
-        });
-
-        BridgeController.instance.ShareGame(showComplete);
+        BridgeController.instance.ShareGame(null);
     }
 
     public void PressedReplayBtnEndGamePvP()

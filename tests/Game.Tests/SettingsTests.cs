@@ -148,7 +148,7 @@ public class SettingsTests
             host.Click("UIManager.PressedShareBtnEndGamePvP");
             host.Wait(0.1f);
         });
-        Assert.Equal("2", host.Pref("ShareGameNTime"));
+        Assert.Equal("1", host.Pref("ShareGameNTime"));
 
         string file = Path.Combine(Application.temporaryCachePath, "shared img.png");
         Assert.Equal(2, printed.Split('\n').Count(l => l.StartsWith("share: " + file + " ")));
