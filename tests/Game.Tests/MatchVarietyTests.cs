@@ -98,9 +98,10 @@ public class MatchVarietyTests
         Assert.True(enemy.stickManAnimation.anim.GetBool("IsMove"));
         float playerX = player.transform.position.x, enemyX = enemy.transform.position.x;
 
-        host.Wait(2);
-        Assert.NotEqual(playerX, player.transform.position.x);
-        Assert.NotEqual(enemyX, enemy.transform.position.x);
+        // One frame's step: a longer sample can end where it began, after a turn at a bound.
+        host.Frame();
+        Assert.Equal(player.speedMove * GameHost.FrameTime, Mathf.Abs(player.transform.position.x - playerX), 4);
+        Assert.Equal(enemy.speedMove * GameHost.FrameTime, Mathf.Abs(enemy.transform.position.x - enemyX), 4);
         for (int i = 0; i < 20; i++)
         {
             host.Wait(0.5f);
