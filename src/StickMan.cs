@@ -144,7 +144,7 @@ public class StickMan : MonoBehaviour
 
     public void GetShieldItem(float time, bool isFree)
     {
-        if (!isFree && !UseItem(ref GameController.instance.shield, "Shield", "UseNShield"))
+        if (isDie || (!isFree && !UseItem(ref GameController.instance.shield, "Shield", "UseNShield")))
         {
             return;
         }
@@ -167,7 +167,7 @@ public class StickMan : MonoBehaviour
 
     public void GetHealItem(bool isFree)
     {
-        if (!isFree && !UseItem(ref GameController.instance.heal, "Heal", "UseNHeal"))
+        if (isDie || (!isFree && !UseItem(ref GameController.instance.heal, "Heal", "UseNHeal")))
         {
             return;
         }

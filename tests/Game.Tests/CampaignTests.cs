@@ -212,4 +212,29 @@ public class CampaignTests
         Assert.Equal(50, GameController.instance.gold);
         Assert.Empty(EngineLoop.Errors);
     }
+
+    [Fact]
+    public void ADeadManTakesNeitherHealNorShield()
+    {
+        GameHost host = StartCampaign();
+        host.Run("hit enemy Head");
+        GameController.instance.heal = 1;
+        GameController.instance.shield = 1;
+        EnemyHits(host, "Body");
+        EnemyHits(host, "Body");
+        PlayerController player = Manager.instance.player1;
+        Assert.True(player.isDie);
+
+        host.Run("click UIManager.PressedHealBtnModeCampain");
+        host.Run("click UIManager.PressedShieldBtnModeCampain");
+        Assert.Equal(0f, player.curHp);
+        Assert.False(player.isShield);
+        host.Wait(3.2f);
+        Assert.Equal("True", host.Run("get UIManager.revivePanel.activeSelf"));
+        host.Run("click UIManager.PressedHealBtnModeCampain");
+        Assert.Equal(1, GameController.instance.heal);
+        Assert.Equal(1, GameController.instance.shield);
+        Assert.Equal("0", host.Pref("UseNHeal"));
+        Assert.Empty(EngineLoop.Errors);
+    }
 }
