@@ -126,11 +126,6 @@ namespace UnityEngine
         {
             get
             {
-                // A zero quaternion (as BarrierController sets) reads as no rotation.
-                if (x == 0 && y == 0 && z == 0 && w == 0)
-                {
-                    return Vector3.zero;
-                }
                 double sinX = Math.Max(-1.0, Math.Min(1.0, 2.0 * (w * x - y * z)));
                 double ex = Math.Asin(sinX);
                 double ey = Math.Atan2(2.0 * (w * y + x * z), 1.0 - 2.0 * (x * x + y * y));

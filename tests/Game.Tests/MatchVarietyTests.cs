@@ -87,6 +87,13 @@ public class MatchVarietyTests
         Assert.Equal(offset, arrow.transform.position.y - Manager.instance.barrier.transform.position.y, 3);
         Assert.Equal(enemy.hp, enemy.curHp);
         Assert.Equal(6f, Manager.instance.player1.curHp);
+
+        // A pass of its lower bound every 4 s: from the tenth on, the barrier also spins.
+        host.Wait(38);
+        Assert.Equal("True", host.Run("get BarrierController.isRotate"));
+        Vector3 angles = Manager.instance.barrier.transform.eulerAngles;
+        host.Wait(1);
+        Assert.NotEqual(angles, Manager.instance.barrier.transform.eulerAngles);
     }
 
     [Fact]
