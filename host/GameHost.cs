@@ -178,7 +178,8 @@ public class GameHost
 
     /// <summary>
     /// The physics' part: the newest arrow in flight not shot by the target strikes the named part
-    /// of the target, where it stands, through the arrow's own collision message.
+    /// of the target, where it stands, through the arrow's own collision message. Like physics, it
+    /// touches only active objects.
     /// </summary>
     public string Hit(string target, string part)
     {
@@ -201,7 +202,7 @@ public class GameHost
         {
             return "no arrow in flight";
         }
-        Collider2D collider = who.GetComponentsInChildren<Collider2D>(true).FirstOrDefault(c => c.gameObject.name == part);
+        Collider2D collider = who.GetComponentsInChildren<Collider2D>().FirstOrDefault(c => c.gameObject.name == part);
         if (collider == null && part == "Body")
         {
             collider = who.GetComponent<Collider2D>();
@@ -249,7 +250,7 @@ public class GameHost
                 found = null;
                 break;
         }
-        return found == null ? null : found.gameObject;
+        return found == null || !found.gameObject.activeInHierarchy ? null : found.gameObject;
     }
 
     /// <summary>A value by member path from a scene component, e.g. UIManager.goldTxtMainPanel.text.</summary>

@@ -41,9 +41,14 @@ public class MatchVarietyTests
         GameHost host = StartMatch(2);
         BossController boss = CallBoss(host);
         int lane = boss.idPostion;
+        TestGame.Fire(host);
+        // At level 2 the zone never shows, and a hidden zone is not struck.
+        Assert.Equal("no checkTeleport on boss", host.Run("hit boss checkTeleport"));
+        Assert.Equal(lane, boss.idPostion);
+        // Shown just before the strike: the boss hides it again whenever it shoots.
         boss.checkTeleport.SetActive(true);
 
-        Assert.Equal("hit boss checkTeleport", TestGame.Shoot(host, "boss", "checkTeleport"));
+        Assert.Equal("hit boss checkTeleport", host.Run("hit boss checkTeleport"));
         Assert.False(boss.gameObject.activeSelf);
         host.Wait(0.6f);
 
@@ -60,10 +65,11 @@ public class MatchVarietyTests
     {
         GameHost host = StartMatch(2);
         BossController boss = CallBoss(host);
+        TestGame.Fire(host);
         boss.checkTeleport.SetActive(true);
         boss.GetShieldItem(2f, true);
 
-        TestGame.Shoot(host, "boss", "checkTeleport");
+        Assert.Equal("hit boss checkTeleport", host.Run("hit boss checkTeleport"));
         Assert.True(boss.gameObject.activeSelf);
         Assert.Equal("hit boss Body", host.Run("hit boss Body"));
         Assert.Equal(boss.hp, boss.curHp);
@@ -74,6 +80,8 @@ public class MatchVarietyTests
     public void AnArrowStopsOnTheBarrierAndMovesWithItDoingNoHarm()
     {
         GameHost host = StartMatch(2);
+        Manager.instance.barrier.gameObject.SetActive(false);
+        Assert.Equal("no barrier", TestGame.Shoot(host, "barrier", "Body"));
         Manager.instance.barrier.OnStart();
         Manager.instance.barrier.gameObject.SetActive(true);
         EnemyController enemy = LivingEnemies()[0];

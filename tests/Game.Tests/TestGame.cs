@@ -17,13 +17,19 @@ public static class TestGame
         return new GameHost(folder);
     }
 
-    // A drag back and down from player 1's bow, released: the player's shot; then the arrow strikes.
-    public static string Shoot(GameHost host, string target, string part)
+    // A drag back and down from player 1's bow, released: the player's shot.
+    public static void Fire(GameHost host)
     {
         host.Wait(1);
         host.Run("touch Began 400 300");
         host.Run("touch Moved 300 250");
         host.Run("touch Ended 300 250");
+    }
+
+    // The player's shot, then the arrow strikes.
+    public static string Shoot(GameHost host, string target, string part)
+    {
+        Fire(host);
         return host.Run("hit " + target + " " + part);
     }
 }
