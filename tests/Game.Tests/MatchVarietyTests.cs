@@ -97,7 +97,7 @@ public class MatchVarietyTests
         Assert.Equal(6f, Manager.instance.player1.curHp);
 
         // A pass of its lower bound every 4 s: from the tenth on, the barrier also spins.
-        host.Wait(38);
+        host.Wait(40);
         Assert.Equal("True", host.Run("get BarrierController.isRotate"));
         Vector3 angles = Manager.instance.barrier.transform.eulerAngles;
         host.Wait(1);
