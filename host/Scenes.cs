@@ -164,19 +164,16 @@ public static class Scenes
         ui.animBoss.AddComponent<AudioSource>();
         Node("bossWarning", ui.animBoss.transform, false);
 
-        // The VIP cards, 581 units apart: armor, daily gift, money, remove ads, then the end marker.
+        // The four VIP cards, 581 units apart: armor, daily gift, money, remove ads.
         ui.contentVipAccess = Node<RectTransform>("contentVipAccess", ui.vipAccessPanel.transform);
-        string[] cards = { "Armor", "DailyGift", "Money", "RemoveAds", "End" };
+        string[] cards = { "Armor", "DailyGift", "Money", "RemoveAds" };
         for (int i = 0; i < cards.Length; i++)
         {
             RectTransform card = Node<RectTransform>("card" + cards[i], ui.contentVipAccess);
             card.anchoredPosition = new Vector2(581 * i, 0);
-            if (i < 4)
-            {
-                card.gameObject.AddComponent<TweenUI>();
-                Set(ui, "outerGlow" + cards[i], Node("outerGlow" + cards[i], card, false));
-                Set(ui, "info" + cards[i], Node("info" + cards[i], card, false));
-            }
+            card.gameObject.AddComponent<TweenUI>();
+            Set(ui, "outerGlow" + cards[i], Node("outerGlow" + cards[i], card, false));
+            Set(ui, "info" + cards[i], Node("info" + cards[i], card, false));
         }
 
         ui.gift = new Image[5];

@@ -796,13 +796,13 @@ public class UIManager : MonoBehaviour
 
     #region VipAccessPanel
     /// <summary>
-    /// curBenefitVipAccess has no bounds. Its value modulo 4 picks the card: 0 armor, 1 daily gift,
-    /// 2 money, 3 remove ads. The new card is lit and the neighbour just left is dimmed; moving
+    /// curBenefitVipAccess has no bounds. Its value modulo 4, taken as 0..3 also below zero, picks
+    /// the card: 0 armor, 1 daily gift, 2 money, 3 remove ads. The new card is lit and the neighbour just left is dimmed; moving
     /// left comes from the next card, moving right from the previous one.
     /// </summary>
     public void SetOuterGlowVipAccessPanel(bool isLeft, bool isDoTween)
     {
-        switch (curBenefitVipAccess % 4)
+        switch ((curBenefitVipAccess % 4 + 4) % 4)
         {
             case 0:
                 outerGlowArmor.SetActive(true);
@@ -870,6 +870,13 @@ public class UIManager : MonoBehaviour
 
                     outerGlowMoney.transform.parent.GetComponent<TweenUI>().OnEndScaleUpdate();
                 }
+                else
+                {
+                    outerGlowArmor.SetActive(false);
+                    infoArmor.SetActive(false);
+
+                    outerGlowArmor.transform.parent.GetComponent<TweenUI>().OnEndScaleUpdate();
+                }
                 outerGlowRemoveAds.SetActive(true);
                 infoRemoveAds.SetActive(true);
 
@@ -905,8 +912,8 @@ public class UIManager : MonoBehaviour
         }
         else
         {
-            contentVipAccess.GetChild(curBenefitVipAccess % 4 - 1).GetComponent<RectTransform>().anchoredPosition = new Vector2(lastAxisContent + 581.0f, contentVipAccess.GetChild(0).GetComponent<RectTransform>().anchoredPosition.y);
-            lastAxisContent = contentVipAccess.GetChild(curBenefitVipAccess % 4 - 1).GetComponent<RectTransform>().anchoredPosition.x;
+            contentVipAccess.GetChild((curBenefitVipAccess % 4 + 3) % 4).GetComponent<RectTransform>().anchoredPosition = new Vector2(lastAxisContent + 581.0f, contentVipAccess.GetChild(0).GetComponent<RectTransform>().anchoredPosition.y);
+            lastAxisContent = contentVipAccess.GetChild((curBenefitVipAccess % 4 + 3) % 4).GetComponent<RectTransform>().anchoredPosition.x;
         }
 
     }
@@ -914,10 +921,10 @@ public class UIManager : MonoBehaviour
     public void OnEndScrollLeftVipAccessPanel()
     {
         vipAccessPanel.GetComponent<VipAccessScroll>().ResetAutoScroll();
-        // 2324 is four card widths (4 × 581). The card after the current one is moved that far to
-        // the left of lastAxisContent.
-        contentVipAccess.GetChild(curBenefitVipAccess % 4 + 1).GetComponent<RectTransform>().anchoredPosition = new Vector2(lastAxisContent - 2324.0f, contentVipAccess.GetChild(0).GetComponent<RectTransform>().anchoredPosition.y);
-        lastAxisContent = contentVipAccess.GetChild(curBenefitVipAccess % 4 + 1).GetComponent<RectTransform>().anchoredPosition.x;
+        // 2324 is four card widths (4 × 581). The current card, last in the row, is moved that far
+        // to the left of lastAxisContent, and the card before it becomes the last.
+        contentVipAccess.GetChild((curBenefitVipAccess % 4 + 4) % 4).GetComponent<RectTransform>().anchoredPosition = new Vector2(lastAxisContent - 2324.0f, contentVipAccess.GetChild(0).GetComponent<RectTransform>().anchoredPosition.y);
+        lastAxisContent -= 581.0f;
     }
 
     public void PressedLeftVipAccesspanel()

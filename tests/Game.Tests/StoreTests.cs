@@ -155,6 +155,28 @@ public class StoreTests : IDisposable
     }
 
     [Fact]
+    public void VipCardsScrollBothWaysShowingTheOneLitCard()
+    {
+        GameHost host = Start(",\"Level\":1");
+        host.Run("click UIManager.PressedVipAccessBtnMainPanel");
+        // Left from armor comes round to remove ads, then money; right goes back to remove ads.
+        string[] presses = { "Left", "Left", "Right" };
+        int[] cards = { 3, 2, 3 };
+        string[] names = { "Armor", "DailyGift", "Money", "RemoveAds" };
+        for (int i = 0; i < presses.Length; i++)
+        {
+            host.Run("click UIManager.Pressed" + presses[i] + "VipAccesspanel");
+            host.Wait(1);
+            string view = (581 * int.Parse(host.Run("get UIManager.curBenefitVipAccess"))).ToString("0.00");
+            Assert.Equal("(" + view + ", 0.00)", host.Run("get UIManager.contentVipAccess.children[" + cards[i] + "].anchoredPosition"));
+            for (int card = 0; card < 4; card++)
+            {
+                Assert.Equal((card == cards[i]).ToString(), host.Run("get UIManager.outerGlow" + names[card] + ".activeSelf"));
+            }
+        }
+    }
+
+    [Fact]
     public void OutfitsUnlockWhenTheirMissionIsMet()
     {
         // Outfit 1 asks for level 3, outfit 3 for 10 headshots, outfit 6 for 3 two-player games.
