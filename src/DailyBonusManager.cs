@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Drives two features from one component: a five-day login gift and a seven-day mission list whose
@@ -109,11 +110,10 @@ public class DailyBonusManager : MonoBehaviour
         }
         else
         {
-            // The date is stored with DateTime.ToString and read back with DateTime.Parse, so both
-            // use the device's current culture; a culture change between sessions can make Parse
-            // throw. If the key is missing, the default is today, which gives a difference of 0
-            // days.
-            DateTime dateLast = DateTime.Parse(PlayerPrefs.GetString("LastOpenDay", DateTime.Now.Date.ToString()));
+            // The date is stored and read back in the invariant culture, so a change of the
+            // device's language or region between sessions still reads it. If the key is missing,
+            // the default is today, which gives a difference of 0 days.
+            DateTime dateLast = DateTime.Parse(PlayerPrefs.GetString("LastOpenDay", DateTime.Now.Date.ToString(CultureInfo.InvariantCulture)), CultureInfo.InvariantCulture);
             DateTime curTime = DateTime.Now.Date;
 
             TimeSpan timeSpan = curTime - dateLast;
@@ -174,7 +174,7 @@ public class DailyBonusManager : MonoBehaviour
             PlayerPrefs.SetInt("Day", PlayerPrefs.GetInt("Day") + 1);
             // Stored as a date only, with no time part, so the next gift is due after midnight
             // rather than after 24 hours.
-            PlayerPrefs.SetString("LastOpenDay", DateTime.Now.Date.ToString());
+            PlayerPrefs.SetString("LastOpenDay", DateTime.Now.Date.ToString(CultureInfo.InvariantCulture));
 
             // Slots before today are drawn as claimed, today's slot is both checked and
             // highlighted, and later slots stay plain. Exactly five slots are assumed in gift and
@@ -316,9 +316,9 @@ public class DailyBonusManager : MonoBehaviour
         }
         else
         {
-            // Uses the same culture-dependent date round trip as the login gift, but under its own
-            // key, so the two schedules advance separately.
-            DateTime dateLast = DateTime.Parse(PlayerPrefs.GetString("LastOpenDayMission", DateTime.Now.Date.ToString()));
+            // Uses the same date round trip as the login gift, but under its own key, so the two
+            // schedules advance separately.
+            DateTime dateLast = DateTime.Parse(PlayerPrefs.GetString("LastOpenDayMission", DateTime.Now.Date.ToString(CultureInfo.InvariantCulture)), CultureInfo.InvariantCulture);
             DateTime curTime = DateTime.Now.Date;
 
             TimeSpan timeSpan = curTime - dateLast;
@@ -332,7 +332,7 @@ public class DailyBonusManager : MonoBehaviour
             // DayMission keeps counting past 7. Values above 7 mean the seven-day run has ended.
             curDayMission++;
             PlayerPrefs.SetInt("DayMission", curDayMission);
-            PlayerPrefs.SetString("LastOpenDayMission", DateTime.Now.Date.ToString());
+            PlayerPrefs.SetString("LastOpenDayMission", DateTime.Now.Date.ToString(CultureInfo.InvariantCulture));
         }
 
 

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -27,7 +28,7 @@ public class LoadingManager : MonoBehaviour
             PlayerPrefsX.SetIntArray("BowUnlocked", listBow.ToArray());
             PlayerPrefs.SetInt("IsFirstPlay", 1);
             PlayerPrefs.SetInt("Day", 0);
-            PlayerPrefs.SetString("LastOpenDay", DateTime.Now.Date.ToString());
+            PlayerPrefs.SetString("LastOpenDay", DateTime.Now.Date.ToString(CultureInfo.InvariantCulture));
             PlayerPrefs.SetInt("Sound", 1);
             PlayerPrefs.SetInt("Audio", 1);
             PlayerPrefs.SetInt("Level", 1);

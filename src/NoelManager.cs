@@ -3,6 +3,7 @@ using UnityEngine.UI;
 using Spine;
 using Spine.Unity;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Three daily gift boxes, each with its own cooldown, reward and claim count stored in
@@ -229,7 +230,7 @@ public class NoelManager : MonoBehaviour {
         else
         {
             // Without a saved date it falls back to today, giving 0 days and no reset.
-            DateTime last_d = DateTime.Parse(PlayerPrefs.GetString("LastOpenDayNoel", DateTime.Now.Date.ToString()));
+            DateTime last_d = DateTime.Parse(PlayerPrefs.GetString("LastOpenDayNoel", DateTime.Now.Date.ToString(CultureInfo.InvariantCulture)), CultureInfo.InvariantCulture);
             DateTime cur_d = DateTime.Now.Date;
             TimeSpan day_d = cur_d - last_d;
 
@@ -245,7 +246,7 @@ public class NoelManager : MonoBehaviour {
             PlayerPrefs.SetInt("CountGiftNoel2", 0);
             PlayerPrefs.SetInt("CountGiftNoel3", 0);
             PlayerPrefs.SetInt("CountGiftNoelIngame", 0);
-            PlayerPrefs.SetString("LastOpenDayNoel", DateTime.Now.Date.ToString());
+            PlayerPrefs.SetString("LastOpenDayNoel", DateTime.Now.Date.ToString(CultureInfo.InvariantCulture));
         }
     }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -57,7 +58,7 @@ public class RewardTests
 
     static string Yesterday()
     {
-        return DateTime.Now.Date.AddDays(-1).ToString();
+        return DateTime.Now.Date.AddDays(-1).ToString(CultureInfo.InvariantCulture);
     }
 
     // ---- each reward ----
@@ -369,13 +370,18 @@ public class RewardTests
     [Fact]
     public void DailyBonusComesOncePerDayAndEndsAfterTheFifth()
     {
+        // The first launch on a device set to Korean, the next after a change of language.
+        CultureInfo language = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("ko-KR");
         GameHost host = Relaunch(() =>
         {
+            CultureInfo.CurrentCulture = language;
             PlayerPrefs.SetInt("IsFirstGetGift", 1);
             PlayerPrefs.SetInt("Day", 1);
         });
         LoseMatch(host);
         Assert.Equal("False", host.Run("get DailyBonusManager.dailyBonusPanel.activeSelf"));
+        Assert.Empty(EngineLoop.Errors);
 
         PlayerPrefs.SetString("LastOpenDay", Yesterday());
         host = Restart();
