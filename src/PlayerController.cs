@@ -351,15 +351,15 @@ public class PlayerController : StickMan
                 }
                 healthBar.transform.parent.gameObject.Recycle();
                 ReleaseOutfit();
-                // Bomb kills always give 1 point, with no headshot bonus. The sides credited here
-                // are the opposite of those in CaculateBonus.
+                // Bomb kills always give 1 point, with no headshot bonus. As in CaculateBonus, a
+                // death on one side scores for the other player.
                 int point = 1;
-                if (transform.position.x < 0 && GameController.instance.control == 0 || transform.position.x > 0 && GameController.instance.control == 1)
+                if (transform.position.x < 0 && GameController.instance.control == 1 || transform.position.x > 0 && GameController.instance.control == 0)
                 {
                     GameController.instance.score1 += point;
                     UIManager.instance.SetScoreTxtPlayer(true);
                 }
-                else if (transform.position.x < 0 && GameController.instance.control == 1 || transform.position.x > 0 && GameController.instance.control == 0)
+                else if (transform.position.x < 0 && GameController.instance.control == 0 || transform.position.x > 0 && GameController.instance.control == 1)
                 {
                     GameController.instance.score2 += point;
                     UIManager.instance.SetScoreTxtPlayer(false);
