@@ -75,9 +75,8 @@ public class BossController : StickMan {
             isCountFire = true;
             isFiring = false;
             curTime = 0f;
-            // With the 0.2 floor this always yields 0.2 seconds, since 0.2 times any power of 0.95
-            // is at most 0.2.
-            waitTime = Mathf.Clamp(0.2f * Mathf.Pow(0.95f, GameController.instance.level - 1), 0.2f, 0.6f);
+            // 0.6 seconds at level 1, 5% shorter each level, down to 0.2 seconds from level 23.
+            waitTime = Mathf.Clamp(0.6f * Mathf.Pow(0.95f, GameController.instance.level - 1), 0.2f, 0.6f);
             rdAngleFire = bow.angleAutoFire * Mathf.Rad2Deg;
             rdForceFire = bow.forceAutoFire;
             angleFire = bow.BowShaft.transform.localRotation.eulerAngles.z;

@@ -57,6 +57,8 @@ public class MatchVarietyTests
         Assert.NotEqual(lane, boss.idPostion);
         Assert.Equal(Manager.instance.enemyPrefab.GetComponent<EnemyController>().postionEnemys[boss.idPostion].minXAndY.y, boss.transform.position.y);
         Assert.Equal(boss.hp, boss.curHp);
+        // Its fire rolls come 0.6 s apart at level 1, 5% sooner each level.
+        Assert.Equal("0.57", host.Run("get BossController.waitTime"));
         Assert.Empty(EngineLoop.Errors);
     }
 
