@@ -267,9 +267,9 @@ public class NoelManager : MonoBehaviour {
 
         if (!isGiftCollected1)
         {
-            // Elapsed time lives in PlayerPrefs, so it survives restarts; it grows by the fixed
-            // time step each frame, not by real frame time.
-            PlayerPrefs.SetFloat("TimeGift1", PlayerPrefs.GetFloat("TimeGift1") + Time.fixedDeltaTime);
+            // Elapsed time lives in PlayerPrefs, so it survives restarts; it grows by each frame's
+            // time.
+            PlayerPrefs.SetFloat("TimeGift1", PlayerPrefs.GetFloat("TimeGift1") + Time.deltaTime);
             if (UIManager.instance.mainPanel.activeSelf == true)
             {
                 // Seconds left, rounded up so the display reaches 0 only once the full time has
@@ -335,7 +335,7 @@ public class NoelManager : MonoBehaviour {
 
         if (!isGiftCollected2)
         {
-            PlayerPrefs.SetFloat("TimeGift2", PlayerPrefs.GetFloat("TimeGift2") + Time.fixedDeltaTime);
+            PlayerPrefs.SetFloat("TimeGift2", PlayerPrefs.GetFloat("TimeGift2") + Time.deltaTime);
             if (UIManager.instance.mainPanel.activeSelf == true)
             {
                 timeGiftCur2 = (timeGift2 * 60 - (int)Mathf.Ceil(PlayerPrefs.GetFloat("TimeGift2")));
@@ -396,7 +396,7 @@ public class NoelManager : MonoBehaviour {
 
         if (!isGiftCollected3)
         {
-            PlayerPrefs.SetFloat("TimeGift3", PlayerPrefs.GetFloat("TimeGift3") + Time.fixedDeltaTime);
+            PlayerPrefs.SetFloat("TimeGift3", PlayerPrefs.GetFloat("TimeGift3") + Time.deltaTime);
             if (UIManager.instance.mainPanel.activeSelf == true)
             {
                 timeGiftCur3 = (timeGift3 * 60 - (int)Mathf.Ceil(PlayerPrefs.GetFloat("TimeGift3")));

@@ -107,8 +107,12 @@ public class RewardTests
     [Fact]
     public void ChristmasBoxOpensWhenItsTimerEndsAndCreditsItsReward()
     {
-        GameHost host = Relaunch(() => PlayerPrefs.SetFloat("TimeGift2", 30 * 60 - 3));
+        GameHost host = Relaunch(() => PlayerPrefs.SetFloat("TimeGift2", 30 * 60 - 13));
         Assert.Equal("False", host.Run("get NoelManager.giftAnim2.raycastTarget"));
+        // The timer keeps the game's time: ten seconds later it has grown by ten.
+        float time = PlayerPrefs.GetFloat("TimeGift2");
+        host.Wait(10);
+        Assert.Equal(time + 10, PlayerPrefs.GetFloat("TimeGift2"), 1);
 
         host.Wait(3);
         Assert.Equal("00 00", host.Run("get NoelManager.timeGiftTxt2.text"));
