@@ -169,7 +169,8 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Reads http(s)://HOST/PATH from Root/HOST/PATH at once; a missing file gives empty text, as a failed download does.
+    /// Reads http(s)://HOST/PATH from Root/HOST/PATH at once; a missing file gives empty text and
+    /// an error, as a failed download does.
     /// </summary>
     public class WWW : IDisposable
     {
@@ -180,9 +181,11 @@ namespace UnityEngine
             string path = url.Substring(url.IndexOf("://", StringComparison.Ordinal) + 3);
             string local = Path.Combine(Root, path);
             bytes = File.Exists(local) ? File.ReadAllBytes(local) : new byte[0];
+            error = File.Exists(local) ? null : "404 Not Found";
         }
 
         public byte[] bytes { get; private set; }
+        public string error { get; private set; }
         public string text { get { return Encoding.UTF8.GetString(bytes); } }
         public bool isDone { get { return true; } }
 

@@ -102,6 +102,13 @@ public class ServiceTests
         Assert.Equal("True", host.Run("get GameController.isVideoReady"));
         Assert.Equal("https://play.example/store/apps/details?id=com.example.otherarcher", Controller.instance.GetStoreURL());
         Assert.True(File.Exists(Controller.instance.GetVideo()));
+
+        // The same list where the video's download fails: nothing is cached in its place.
+        string www = Www("promo-data.example/appdata.txt", File.ReadAllText(Path.Combine(GameHost.Folder, "www", "promo-data.example", "appdata.txt")));
+        host = new GameHost(Path.Combine(www, "prefs"), www);
+        host.Wait(3);
+        Assert.Equal("False", host.Run("get GameController.isVideoReady"));
+        Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "otherarcher.mp4")));
     }
 
     [Fact]

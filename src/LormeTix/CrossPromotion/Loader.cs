@@ -13,7 +13,7 @@ namespace LormeTix.CrossPromotion
 		}
 
 		/// <summary>
-		/// Callback fires only if the download finishes; an empty URL never calls back.
+		/// Callback fires only if the download succeeds; an empty URL never calls back.
 		/// </summary>
 		public void GetText(string url, Action<string> callback)
 		{
@@ -71,7 +71,8 @@ namespace LormeTix.CrossPromotion
 				{
 					Debug.Log("Loading: " + url);
 					yield return www;
-					if(www.isDone && www != null)
+					// A failed download calls back nothing, so no error body is used or cached.
+					if(www.isDone && www != null && string.IsNullOrEmpty(www.error))
 					{
 						callback(www);
 					}
