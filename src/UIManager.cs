@@ -3103,6 +3103,7 @@ public class UIManager : MonoBehaviour
         item.gameObject.SetActive(false);
         bgInGame.SetActive(false);
         mode2PlayerPanel.SetActive(false);
+        goldPanel.SetActive(true);
         Manager.instance.OnEndGamePvP();
     }
 

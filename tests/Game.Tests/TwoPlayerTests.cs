@@ -87,6 +87,7 @@ public class TwoPlayerTests
         host.Wait(1);
         Assert.Equal("True", host.Run("get UIManager.mainPanel.activeSelf"));
         Assert.Equal("False", host.Run("get UIManager.mode2PlayerPanel.activeSelf"));
+        Assert.Equal("True", host.Run("get UIManager.goldPanel.activeSelf"));
         Assert.Equal("0", host.Run("get Manager.characterTF.childCount"));
         Assert.Empty(EngineLoop.Errors);
     }
