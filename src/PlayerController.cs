@@ -150,8 +150,9 @@ public class PlayerController : StickMan
             else
             {
                 base.Update();
-                // Touches over UI elements are ignored, so pressing a button never draws the bow.
-                if (!EventSystem.current.IsPointerOverGameObject() && !isDie && canFire)
+                // Touches over UI elements are ignored, so pressing a button never draws the bow. The
+                // newest touch is checked by its finger, since the check without one follows the mouse.
+                if (!(Input.touchCount > 0 ? EventSystem.current.IsPointerOverGameObject(Input.touches[Input.touchCount - 1].fingerId) : EventSystem.current.IsPointerOverGameObject()) && !isDie && canFire)
                 {
                     if (GameController.instance.modePlay == Mode.Mode1)
                     {

@@ -83,5 +83,10 @@ namespace UnityEngine.EventSystems
         {
             return false;
         }
+
+        public bool IsPointerOverGameObject(int pointerId)
+        {
+            return false;
+        }
     }
 }
