@@ -16,7 +16,8 @@ public class Mode2PlayerController : MonoBehaviour {
             if(timePlayCurMode2Player < timeMode2Player*60)
             {
                 timePlayCurMode2Player += Time.deltaTime;
-                if(timePlayCurMode2Player > timeMode2Player * 30)
+                // From half time the barrier is started once, then left to move.
+                if(timePlayCurMode2Player > timeMode2Player * 30 && !Manager.instance.barrier.gameObject.activeSelf)
                 {
                     Manager.instance.barrier.OnStart();
                     Manager.instance.barrier.gameObject.SetActive(true);

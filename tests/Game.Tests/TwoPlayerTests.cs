@@ -63,10 +63,13 @@ public class TwoPlayerTests
         host.Wait(2);
         Assert.False(Manager.instance.player1.isShield || Manager.instance.player2.isShield);
 
-        // From half time the barrier stands between them.
+        // From half time the barrier stands between them, moving.
         host.Wait(25);
         Assert.Equal("True", host.Run("get Manager.barrier.gameObject.activeSelf"));
-        host.Wait(30);
+        float y = Manager.instance.barrier.transform.position.y;
+        host.Wait(1);
+        Assert.NotEqual(y, Manager.instance.barrier.transform.position.y);
+        host.Wait(29);
         Assert.Equal("True", host.Run("get UIManager.endgamePvPPanel.activeSelf"));
         Assert.Equal("False", host.Run("get Manager.barrier.gameObject.activeSelf"));
         Assert.Equal("Player 1 wins", host.Run("get UIManager.noticeEndgameModePvP.text"));
