@@ -28,7 +28,7 @@ public class BarrierController : MonoBehaviour {
         countMove = 0;
         isRotate = false;
         transform.position = startPos;
-        transform.rotation = new Quaternion(0, 0, 0, 0);
+        transform.rotation = Quaternion.identity;
     }
 
     private void Update() {
