@@ -198,7 +198,7 @@ public class Manager : MonoBehaviour {
                             // larger.
                             posX = Random.Range(-enemyPrefab.GetComponent<EnemyController>().minXAndMinY.x, -enemyPrefab.GetComponent<EnemyController>().maxXAndMaxY.x);
                         } else {
-                            tmp = Random.Range(0f, 10f);
+                            tmp = Random.Range(5f, 10f);
                             posX = prevPos.x - tmp;
                             if (posX < -enemyPrefab.GetComponent<EnemyController>().maxXAndMaxY.x) {
                                 posX = -enemyPrefab.GetComponent<EnemyController>().maxXAndMaxY.x;
