@@ -1513,7 +1513,7 @@ public class DailyBonusManager : MonoBehaviour
         {
             // Integer step size. For example, going from 300 to 350 moves 5 per step. When the
             // gain is below 10 the step is 0, and the label then shows the old value until the
-            // animation ends.
+            // animation ends and sets the new one.
             if(prevProgress + (curProgress - startProgress)/ count > curProgress)
             {
                 prevProgress = curProgress;
@@ -1527,7 +1527,7 @@ public class DailyBonusManager : MonoBehaviour
 
             // The fill step is curProgress/1000/count, not the gain. The clamp to the target keeps
             // the bar from overshooting.
-            if (progressReward.fillAmount + ((float)curProgress - prevProgress) / 1000f / count > curProgress / 1000f)
+            if (progressReward.fillAmount + (curProgress / 1000f) / count > curProgress / 1000f)
             {
                 progressReward.fillAmount = curProgress / 1000f;
             }
@@ -1538,6 +1538,7 @@ public class DailyBonusManager : MonoBehaviour
 
             yield return new WaitForSeconds(0.02f);
         }
+        progressRewardTxt.text = curProgress + "/1000";
 
         if (UnityEngine.PlayerPrefs.GetInt("IsRewarded") == 0)
         {
