@@ -125,13 +125,16 @@ namespace LormeTix.CrossPromotion
 					if(!string.IsNullOrEmpty(result))
 					{
 						Debug.Log(result);
+						// Each reply replaces the last, so a repeated poll adds no entry twice.
+						allAppData.Clear();
+						promotionAppData.Clear();
 						var appDataJson = JSONNode.Parse(result) as JSONArray;
 						foreach(JSONNode node in appDataJson)
 						{
 							AppData ad = new AppData(node);
 							allAppData.Add(ad);
 							// If no entry matches this game's package name, myAppData stays null
-							// and the loop below throws.
+							// and nothing is promoted.
 							if(ad.packageName.Equals(packageName))
 							{
 								myAppData = ad;
@@ -140,9 +143,7 @@ namespace LormeTix.CrossPromotion
 
 						foreach (AppData ad in allAppData)
 						{
-							// Contains guards against adding the same entry twice when the parse
-							// runs again.
-							if(myAppData.IsPromote(ad.packageName) && !promotionAppData.Contains(ad))
+							if(myAppData != null && myAppData.IsPromote(ad.packageName) && !promotionAppData.Contains(ad))
 							{
 								promotionAppData.Add(ad);
 							}
