@@ -94,21 +94,24 @@ public class NoelManager : MonoBehaviour {
         giftNoel2 = PlayerPrefs.GetInt("GiftNoel2");
         giftNoel3 = PlayerPrefs.GetInt("GiftNoel3");
 
-        // A stored reward of 0 means none was saved, so a new one is rolled; Random.Range with
-        // ints excludes the upper bound, so box 1 gives 35 to 49.
+        // A stored reward of 0 means none was saved, so a new one is rolled and saved; Random.Range
+        // with ints excludes the upper bound, so box 1 gives 35 to 49.
         if(giftNoel1 == 0)
         {
             giftNoel1 = UnityEngine.Random.Range(35, 50) *1 ;
+            PlayerPrefs.SetInt("GiftNoel1", giftNoel1);
         }
 
         if (giftNoel2 == 0)
         {
             giftNoel2 = UnityEngine.Random.Range(50, 100) * 1;
+            PlayerPrefs.SetInt("GiftNoel2", giftNoel2);
         }
 
         if (giftNoel3 == 0)
         {
             giftNoel3 = UnityEngine.Random.Range(125, 200) * 1;
+            PlayerPrefs.SetInt("GiftNoel3", giftNoel3);
         }
 
         // Five claims in a day locks the box: no taps, timer and reward labels hidden, idle
@@ -238,14 +241,20 @@ public class NoelManager : MonoBehaviour {
             lastOpenedDays = day_d.Days;
         }
 
-        // Resets all daily claim counts and the in-game first-drop flag, then saves today as the
-        // last open day.
+        // Resets all daily claim counts and the in-game first-drop flag, shows the labels of a box
+        // locked the day before, then saves today as the last open day.
         if (lastOpenedDays >= 1)
         {
             PlayerPrefs.SetInt("CountGiftNoel1", 0);
             PlayerPrefs.SetInt("CountGiftNoel2", 0);
             PlayerPrefs.SetInt("CountGiftNoel3", 0);
             PlayerPrefs.SetInt("CountGiftNoelIngame", 0);
+            timeGiftTxt1.transform.parent.gameObject.SetActive(true);
+            giftTxt1.transform.parent.gameObject.SetActive(true);
+            timeGiftTxt2.transform.parent.gameObject.SetActive(true);
+            giftTxt2.transform.parent.gameObject.SetActive(true);
+            timeGiftTxt3.transform.parent.gameObject.SetActive(true);
+            giftTxt3.transform.parent.gameObject.SetActive(true);
             PlayerPrefs.SetString("LastOpenDayNoel", DateTime.Now.Date.ToString(CultureInfo.InvariantCulture));
         }
     }
@@ -528,6 +537,9 @@ public class NoelManager : MonoBehaviour {
     /// </summary>
     public void PressedGiftBtnNoel(int gift)
     {
+        // Checked first on claim so a claim after midnight resets the day's counts and then counts
+        // on the new day.
+        UpdateDate();
         // Any gift number outside 1 to 3 shows this default of 35 without changing any stored
         // state.
         int giftCount = 35;
@@ -586,8 +598,6 @@ public class NoelManager : MonoBehaviour {
         SoundAndAudioManager.instance.SetAudioOther(SoundAndAudioManager.instance.openBox);
         UIManager.instance.EffectGoldGiftPanel.SetActive(true);
         UIManager.instance.effectGoldGoldGift.Play();
-        // Checked again on claim so a claim after midnight resets the day's counts.
-        UpdateDate();
     }
 
 
