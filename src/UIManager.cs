@@ -1709,6 +1709,7 @@ public class UIManager : MonoBehaviour
         int i = 0;
 
         newOutfits.Clear();
+        outfitLockeds.Clear();
         foreach (Transform item in contentOutfitPanel)
         {
             if (item.childCount > 2)
@@ -1793,12 +1794,12 @@ public class UIManager : MonoBehaviour
         {
             hpStart = 0.0f;
         }
-        StartCoroutine(SetAnimProgressInfoHpOutfitPanel(hp / 60.0f, hpStart / 60.0f));
+        coInfoHp = StartCoroutine(SetAnimProgressInfoHpOutfitPanel(hp / 60.0f, hpStart / 60.0f));
 
         if (!isUpgrade)
         {
             float dmg = Manager.instance.bows[GameController.instance.currentBow].GetComponent<BowScript>().damage;
-            StartCoroutine(SetAnimProgressInfoDamageOutfitPanel(dmg / 50.0f, 0));
+            coInfoDmg = StartCoroutine(SetAnimProgressInfoDamageOutfitPanel(dmg / 50.0f, 0));
         }
     }
 
@@ -2156,7 +2157,7 @@ public class UIManager : MonoBehaviour
                 hp += 1.0f * UpgradeManager.instance.outfitLevel[GameController.instance.currentOutfit];
             }
         }
-        StartCoroutine(SetAnimProgressInfoHpBowStorePanel(hp / 60.0f, 0));
+        coInfoHp = StartCoroutine(SetAnimProgressInfoHpBowStorePanel(hp / 60.0f, 0));
 
         infoNameBowStorePanel.text = accessoryUI.nameBow;
 
@@ -2276,11 +2277,11 @@ public class UIManager : MonoBehaviour
 
         if (isUpgrade)
         {
-            StartCoroutine(SetAnimProgressInfoDamageBowStorePanel(dmg / 50.0f, dmgOld / 50.0f));
+            coInfoDmg = StartCoroutine(SetAnimProgressInfoDamageBowStorePanel(dmg / 50.0f, dmgOld / 50.0f));
         }
         else
         {
-            StartCoroutine(SetAnimProgressInfoDamageBowStorePanel(dmg / 50.0f, 0));
+            coInfoDmg = StartCoroutine(SetAnimProgressInfoDamageBowStorePanel(dmg / 50.0f, 0));
         }
 
         infoDamageBowStorePanel.text = "" + dmg;
@@ -2938,7 +2939,7 @@ public class UIManager : MonoBehaviour
         SetScoreTxtWinGameModeCampain();
         SetLevelTxtWinGameModeCampain();
         SetLevelTxtMainPanel();
-        mode2PlayerPanel.SetActive(false);
+        modeCampainPanel.SetActive(false);
         endWinModeCampainPanel.SetActive(true);
         // Uses the same index as the boss name. The win text shows level − 1 while this uses the
         // current level, so the name shown belongs to the next boss.
