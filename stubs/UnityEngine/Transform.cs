@@ -31,13 +31,13 @@ namespace UnityEngine
         public Quaternion localRotation
         {
             get { return localRotationValue; }
-            set { localRotationValue = Unit(value); }
+            set { localRotationValue = value; }
         }
 
         public Quaternion rotation
         {
             get { return parentValue == null ? localRotationValue : parentValue.rotation * localRotationValue; }
-            set { localRotationValue = parentValue == null ? Unit(value) : Inverse(parentValue.rotation) * Unit(value); }
+            set { localRotationValue = parentValue == null ? value : Inverse(parentValue.rotation) * value; }
         }
 
         public Vector3 localEulerAngles
@@ -56,12 +56,6 @@ namespace UnityEngine
         {
             get { return localScaleValue; }
             set { localScaleValue = value; }
-        }
-
-        // The engine takes a zero quaternion (as BarrierController sets) as no rotation.
-        static Quaternion Unit(Quaternion q)
-        {
-            return q.x == 0 && q.y == 0 && q.z == 0 && q.w == 0 ? Quaternion.identity : q;
         }
 
         static Quaternion Inverse(Quaternion q)
