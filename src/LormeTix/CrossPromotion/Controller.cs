@@ -163,8 +163,12 @@ namespace LormeTix.CrossPromotion
 							ShowingPackage = 0;
 						}
 						metadataReady.Invoke(ShowingPackage);
-						// Must run after ShowingPackage is settled, since CurrentAppData reads it.
-						GetAppResources();
+						// Must run after ShowingPackage is settled, since CurrentAppData reads it;
+						// with nothing to promote there is nothing to fetch.
+						if(isReady)
+						{
+							GetAppResources();
+						}
 					}
 				});
 				yield return new WaitForSeconds (30);
