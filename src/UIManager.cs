@@ -797,8 +797,9 @@ public class UIManager : MonoBehaviour
     #region VipAccessPanel
     /// <summary>
     /// curBenefitVipAccess has no bounds. Its value modulo 4, taken as 0..3 also below zero, picks
-    /// the card: 0 armor, 1 daily gift, 2 money, 3 remove ads. The new card is lit and the neighbour just left is dimmed; moving
-    /// left comes from the next card, moving right from the previous one.
+    /// the card: 0 armor, 1 daily gift, 2 money, 3 remove ads. The new card is lit and the
+    /// neighbour just left is dimmed; moving left comes from the next card, moving right from the
+    /// previous one.
     /// </summary>
     public void SetOuterGlowVipAccessPanel(bool isLeft, bool isDoTween)
     {

@@ -180,8 +180,9 @@ namespace UnityEngine
         {
             string path = url.Substring(url.IndexOf("://", StringComparison.Ordinal) + 3);
             string local = Path.Combine(Root, path);
-            bytes = File.Exists(local) ? File.ReadAllBytes(local) : new byte[0];
-            error = File.Exists(local) ? null : "404 Not Found";
+            bool found = File.Exists(local);
+            bytes = found ? File.ReadAllBytes(local) : new byte[0];
+            error = found ? null : "404 Not Found";
         }
 
         public byte[] bytes { get; private set; }
