@@ -2166,9 +2166,9 @@ public class UIManager : MonoBehaviour
         {
             Destroy(weaponSelectedBowStore.GetChild(0).gameObject);
         }
-        GameObject weaponasd = Instantiate(accessoryUI.character, weaponSelectedBowStore);
-        weaponasd.transform.localScale = new Vector3(1, 1, 1);
-        weaponasd.transform.localPosition = Vector3.zero;
+        GameObject weapon = Instantiate(accessoryUI.character, weaponSelectedBowStore);
+        weapon.transform.localScale = new Vector3(1, 1, 1);
+        weapon.transform.localPosition = Vector3.zero;
 
         // An owned bow is equipped and saved as soon as it is tapped. A locked bow is only
         // previewed.
