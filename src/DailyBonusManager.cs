@@ -1223,7 +1223,7 @@ public class DailyBonusManager : MonoBehaviour
 
         // Maps day 1..7 onto 0..1. For example, day 4 gives 3/6 = 0.5. After day 7 the value goes
         // above 1 and is clamped by the Image.
-        progressDay.fillAmount = ((float)PlayerPrefs.GetInt("DayMission") - 1f) / 6f;
+        progressDay.fillAmount = (PlayerPrefs.GetInt("DayMission") - 1f) / 6f;
     }
 
 

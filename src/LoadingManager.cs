@@ -15,7 +15,7 @@ public class LoadingManager : MonoBehaviour
         Application.targetFrameRate = 60;
         if (Screen.currentResolution.width > 1280)
         {
-            float ratio = (float)Screen.width / (float)Screen.height;
+            float ratio = (float)Screen.width / Screen.height;
             // Caps height at 720 and keeps the aspect, e.g. 1920x1080 gives 1280x720.
             Screen.SetResolution(Mathf.RoundToInt(720 * ratio), 720, true);
         }

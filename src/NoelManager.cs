@@ -305,8 +305,8 @@ public class NoelManager : MonoBehaviour {
                     SetGiftBtnNoel(false, 1);
 
                     // Shown as "MM SS" with a space; for example 125 seconds shows "02 05".
-                    int m = (int)(timeGiftCur1 / 60);
-                    int s = (int)timeGiftCur1 % 60;
+                    int m = timeGiftCur1 / 60;
+                    int s = timeGiftCur1 % 60;
 
                     if (m < 10)
                     {
@@ -366,8 +366,8 @@ public class NoelManager : MonoBehaviour {
                     }
                     SetGiftBtnNoel(false, 2);
 
-                    int m = (int)(timeGiftCur2 / 60);
-                    int s = (int)timeGiftCur2 % 60;
+                    int m = timeGiftCur2 / 60;
+                    int s = timeGiftCur2 % 60;
 
                     if (m < 10)
                     {
@@ -427,8 +427,8 @@ public class NoelManager : MonoBehaviour {
                     }
                     SetGiftBtnNoel(false, 3);
 
-                    int m = (int)(timeGiftCur3 / 60);
-                    int s = (int)timeGiftCur3 % 60;
+                    int m = timeGiftCur3 / 60;
+                    int s = timeGiftCur3 % 60;
 
                     if (m < 10)
                     {

@@ -398,7 +398,7 @@ public class UIManager : MonoBehaviour
     {
         // Fraction of the current boss round already cleared. Example: startLv 10, endLv 13, level
         // 12 gives 2 / 4 = 0.5.
-        progressBlackListMainPanel.fillAmount = (float)(GameController.instance.level - GameController.instance.startLv) / (float)(GameController.instance.endLv - GameController.instance.startLv + 1);
+        progressBlackListMainPanel.fillAmount = (float)(GameController.instance.level - GameController.instance.startLv) / (GameController.instance.endLv - GameController.instance.startLv + 1);
 
         int curOutfits = outfitUnlockeds.Count;
         // bowlockeds only holds locked bows from the 30 regular slots. Bows from VIP, starter,
@@ -1349,10 +1349,10 @@ public class UIManager : MonoBehaviour
                 }
                 else
                 {
-                    StartCoroutine(blackListItem.GetComponent<BlackListUI>().SetEndBossDefeat((float)(oldOutfitBlackLists.Count + 1) * 0.25f));
+                    StartCoroutine(blackListItem.GetComponent<BlackListUI>().SetEndBossDefeat((oldOutfitBlackLists.Count + 1) * 0.25f));
                 }
                 blackListItem.transform.GetChild(0).GetChild(3).GetComponent<Text>().text = Manager.instance.outfitOfPlayers[oldOutfitBlackLists[i]].outfit.GetComponent<OufitController>().nameOutfit;
-                StartCoroutine(blackListItem.GetComponent<BlackListUI>().OnStartBlackList((float)(0.25f) * i));
+                StartCoroutine(blackListItem.GetComponent<BlackListUI>().OnStartBlackList(0.25f * i));
             }
         }
     }
@@ -1883,7 +1883,7 @@ public class UIManager : MonoBehaviour
 
         outfitSelectedTxtOutfitPanel.text = accessoryUI.nameOutfit;
         progressTxtInfoOutfitPanel.text = accessoryUI.valueCurrent + "/" + accessoryUI.valueMission;
-        progressInfoCharOutfitPanel.fillAmount = (float)accessoryUI.valueCurrent / (float)accessoryUI.valueMission;
+        progressInfoCharOutfitPanel.fillAmount = (float)accessoryUI.valueCurrent / accessoryUI.valueMission;
 
         if (accessoryUI.canUse)
         {
