@@ -143,7 +143,7 @@ namespace LormeTix.CrossPromotion
 
 						foreach (AppData ad in allAppData)
 						{
-							if(myAppData != null && myAppData.IsPromote(ad.packageName) && !promotionAppData.Contains(ad))
+							if(myAppData != null && myAppData.IsPromote(ad.packageName))
 							{
 								promotionAppData.Add(ad);
 							}
